@@ -36,7 +36,7 @@ public class DataBase : Singleton<DataBase> {
     public enum LEVEL { Easy, Normal, Hard, Prologue = 10 }
     public enum MAP { Normal, Big }
     public enum LANGUAGE { French, Spanish, German, Russian, Korean, Japanese, English }
-    public enum SCENE { CharacterSelect, Main, NormalList, BigmapList, FinaleList, Game, Tutorial, Intro, CollectionBook }
+    public enum SCENE { CharacterSelect, Main, NormalList, BigmapList, FinaleList, Game, Tutorial, Intro, CollectionBook, TITLE, NON }
 
     private string data;
     private Dictionary<string, int> parseData;

@@ -3,7 +3,6 @@ using System;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
-using Stores;
 using UnityEngine.UI;
 using GoogleMobileAds;
 using GoogleMobileAds.Api;

@@ -251,27 +251,27 @@ public class GameSuccessAnimationManager : MonoBehaviour {
         }
         else
         {
-			if( DataBase.GetInstance.CurrentLanguage == eLanguageList.FRANCE )
+			if( DataBase.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.French )
 			{
 				clueStr = "talon haut";
 			}
-			else if( DataBase.GetInstance.CurrentLanguage == eLanguageList.GERMAN)
+			else if( DataBase.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.German)
 			{
 				clueStr = "hoher Absatz";
 			}
-			else if( DataBase.GetInstance.CurrentLanguage == eLanguageList.SPANISH )
+			else if( DataBase.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Spanish )
 			{
 				clueStr = "tacón alto";
 			}
-			else if( DataBase.GetInstance.CurrentLanguage == eLanguageList.JAPAN )
+			else if( DataBase.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Japanese )
 			{
 				clueStr = "ハイヒール";
 			}
-			else if( DataBase.GetInstance.CurrentLanguage == eLanguageList.KOREAN )
+			else if( DataBase.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Korean )
 			{
 				clueStr = "하이힐";
 			}
-			else if( DataBase.GetInstance.CurrentLanguage == eLanguageList.RUSSIAN )
+			else if( DataBase.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Russian )
 			{
 				clueStr = "Высокие каблуки";
 			}

@@ -239,11 +239,11 @@ public class NormalListManager : MonoBehaviour
 
         clearNumberText.text = clearNumber.ToString() + "/" + maxNumber.ToString();
 
-        // The achievement fires every time the screen opens with everything cleared. Only Rabbit
+        // The achievement fires every time the screen opens with everything cleared. Only Deer
         // and Wolf have IDs here.
         if(clearNumber == maxNumber)
         {
-            if(DataBase.GetInstance.playChar == DataBase.CHARACTER.Rabbit)
+            if(DataBase.GetInstance.playChar == DataBase.CHARACTER.Deer)
             {
                 if(DataBase.GetInstance.playLevel == DataBase.LEVEL.Easy)
                 {

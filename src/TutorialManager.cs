@@ -90,7 +90,7 @@ public class TutorialManager : MonoBehaviour
 		
 		if(DataBase.GetInstance.curScene == DataBase.SCENE.Main)
 		{
-			if(DataBase.GetInstance.playMap == DataBase.PLAYMAP.NormalMap)
+			if(DataBase.GetInstance.playMap == DataBase.MAP.Normal)
 			{
 				sceneLoadAsyncFunc = SceneManager.LoadSceneAsync("NormalListScene");
 			}

@@ -1,0 +1,8 @@
+/// <summary>
+/// One page of the option tutorial, turned on and off by OptionTutorialManager.
+/// </summary>
+public interface IOptionTutorial
+{
+    void TutorialOn();
+    void TutorialOff();
+}

@@ -1,0 +1,236 @@
+// Stand-in for GoogleMobileAds.Api (Google Mobile Ads plugin: banner, interstitial, rewarded video, native express ads), written for this project, not Google's code.
+using System;
+
+// Loads never fail here, so the OnAdFailedToLoad events are never raised.
+#pragma warning disable 0067
+
+namespace GoogleMobileAds.Api
+{
+    public enum AdPosition
+    {
+        Top,
+        Bottom
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize(320, 50);
+
+        public AdSize(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+    }
+
+    public class AdRequest
+    {
+        AdRequest()
+        {
+        }
+
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>
+    /// Every load succeeds (the network is always there) and reports it on a later frame.
+    /// </summary>
+    static class AdNetwork
+    {
+        internal static void Load(Action loaded)
+        {
+            UnityEngine.Engine.Later(loaded);
+        }
+
+        internal static void Print(string line)
+        {
+            Console.WriteLine("ad: " + line);
+        }
+    }
+
+    /// <summary>
+    /// A banner: LoadAd fires OnAdLoaded on a later frame; Show and Hide print
+    /// "ad: banner shown" / "ad: banner hidden".
+    /// </summary>
+    public class BannerView
+    {
+        readonly string adUnitId;
+        readonly AdSize size;
+        readonly AdPosition position;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            this.adUnitId = adUnitId;
+            size = adSize;
+            this.position = position;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            AdNetwork.Load(() =>
+            {
+                if (OnAdLoaded != null)
+                {
+                    OnAdLoaded(this, EventArgs.Empty);
+                }
+            });
+        }
+
+        public void Show()
+        {
+            AdNetwork.Print("banner shown");
+        }
+
+        public void Hide()
+        {
+            AdNetwork.Print("banner hidden");
+        }
+    }
+
+    /// <summary>
+    /// A full-screen ad: loaded on a later frame after LoadAd; Show prints
+    /// "ad: interstitial shown", uses the ad up, and the person closes it at once (OnAdClosed
+    /// on a later frame).
+    /// </summary>
+    public class InterstitialAd
+    {
+        readonly string adUnitId;
+        bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId)
+        {
+            this.adUnitId = adUnitId;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            AdNetwork.Load(() =>
+            {
+                loaded = true;
+                if (OnAdLoaded != null)
+                {
+                    OnAdLoaded(this, EventArgs.Empty);
+                }
+            });
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            loaded = false;
+            AdNetwork.Print("interstitial shown");
+            UnityEngine.Engine.Later(() =>
+            {
+                if (OnAdClosed != null)
+                {
+                    OnAdClosed(this, EventArgs.Empty);
+                }
+            });
+        }
+    }
+
+    /// <summary>
+    /// The rewarded-video singleton. GPGSMng never loads one, so it asks only IsLoaded and Show.
+    /// </summary>
+    public class RewardBasedVideoAd
+    {
+        static RewardBasedVideoAd instance;
+        bool loaded;
+
+        RewardBasedVideoAd()
+        {
+        }
+
+        static RewardBasedVideoAd()
+        {
+            UnityEngine.Engine.onReset += () => { instance = null; };
+        }
+
+        public static RewardBasedVideoAd Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new RewardBasedVideoAd();
+                }
+                return instance;
+            }
+        }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            AdNetwork.Load(() => { loaded = true; });
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            loaded = false;
+            AdNetwork.Print("rewarded video shown");
+        }
+    }
+
+    /// <summary>
+    /// A native express ad view; Show and Hide print "ad: native shown" / "ad: native hidden".
+    /// </summary>
+    public class NativeExpressAdView
+    {
+        readonly string adUnitId;
+        readonly AdSize size;
+        readonly AdPosition position;
+
+        public NativeExpressAdView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            this.adUnitId = adUnitId;
+            size = adSize;
+            this.position = position;
+        }
+
+        public void Show()
+        {
+            AdNetwork.Print("native shown");
+        }
+
+        public void Hide()
+        {
+            AdNetwork.Print("native hidden");
+        }
+    }
+}

@@ -1,0 +1,232 @@
+// Stand-in for GooglePlayGames.BasicApi.SavedGame (Google Play Games saved games), written for this project, not Google's code.
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public enum SavedGameRequestStatus
+    {
+        Success = 1,
+        InternalError = -2,
+        AuthenticationError = -3,
+        BadInputError = -4
+    }
+
+    public enum ConflictResolutionStrategy
+    {
+        UseLongestPlaytime
+    }
+
+    public interface ISavedGameMetadata
+    {
+        bool IsOpen { get; }
+        string Filename { get; }
+        string Description { get; }
+        TimeSpan TotalTimePlayed { get; }
+    }
+
+    public interface ISavedGameClient
+    {
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source,
+            ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback);
+
+        void ReadBinaryData(ISavedGameMetadata metadata,
+            Action<SavedGameRequestStatus, byte[]> completedCallback);
+
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata,
+            byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+    }
+
+    /// <summary>
+    /// The changes CommitUpdate makes to a saved game's metadata.
+    /// </summary>
+    public struct SavedGameMetadataUpdate
+    {
+        readonly string description;
+        readonly TimeSpan? playedTime;
+
+        SavedGameMetadataUpdate(Builder builder)
+        {
+            description = builder.description;
+            playedTime = builder.playedTime;
+        }
+
+        public string UpdatedDescription
+        {
+            get { return description; }
+        }
+
+        public TimeSpan? UpdatedPlayedTime
+        {
+            get { return playedTime; }
+        }
+
+        public struct Builder
+        {
+            internal string description;
+            internal TimeSpan? playedTime;
+
+            public Builder WithUpdatedDescription(string description)
+            {
+                this.description = description;
+                return this;
+            }
+
+            public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime)
+            {
+                playedTime = newPlayedTime;
+                return this;
+            }
+
+            public SavedGameMetadataUpdate Build()
+            {
+                return new SavedGameMetadataUpdate(this);
+            }
+        }
+    }
+
+    class SavedGameMetadata : ISavedGameMetadata
+    {
+        public bool IsOpen { get; internal set; }
+        public string Filename { get; internal set; }
+        public string Description { get; internal set; }
+        public TimeSpan TotalTimePlayed { get; internal set; }
+    }
+
+    /// <summary>
+    /// Saved games as files: `persistentDataPath/cloud/FILENAME` holds exactly the bytes last
+    /// committed. A game never committed reads as empty data. Answers come on a later frame.
+    /// Description and played time live only as long as this client.
+    /// </summary>
+    class SavedGameClient : ISavedGameClient
+    {
+        // The names the Play Games service accepts.
+        static readonly Regex validFilename = new Regex(@"^[a-zA-Z0-9\-._~]{1,100}$");
+
+        readonly PlayGamesPlatform platform;
+        readonly System.Collections.Generic.Dictionary<string, SavedGameMetadata> known =
+            new System.Collections.Generic.Dictionary<string, SavedGameMetadata>();
+
+        internal SavedGameClient(PlayGamesPlatform platform)
+        {
+            this.platform = platform;
+        }
+
+        static string CloudPath(string filename)
+        {
+            return Path.Combine(Application.persistentDataPath, "cloud", filename);
+        }
+
+        SavedGameRequestStatus Check()
+        {
+            if (!platform.Authenticated)
+            {
+                return SavedGameRequestStatus.AuthenticationError;
+            }
+            if (!platform.SavedGamesEnabled)
+            {
+                return SavedGameRequestStatus.InternalError;
+            }
+            return SavedGameRequestStatus.Success;
+        }
+
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source,
+            ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback)
+        {
+            Engine.Later(() =>
+            {
+                SavedGameRequestStatus status = Check();
+                if (status == SavedGameRequestStatus.Success && (filename == null || !validFilename.IsMatch(filename)))
+                {
+                    status = SavedGameRequestStatus.BadInputError;
+                }
+                SavedGameMetadata game = null;
+                if (status == SavedGameRequestStatus.Success)
+                {
+                    SavedGameMetadata last;
+                    known.TryGetValue(filename, out last);
+                    game = new SavedGameMetadata
+                    {
+                        IsOpen = true,
+                        Filename = filename,
+                        Description = last != null ? last.Description : string.Empty,
+                        TotalTimePlayed = last != null ? last.TotalTimePlayed : TimeSpan.Zero
+                    };
+                }
+                completedCallback(status, game);
+            });
+        }
+
+        public void ReadBinaryData(ISavedGameMetadata metadata,
+            Action<SavedGameRequestStatus, byte[]> completedCallback)
+        {
+            Engine.Later(() =>
+            {
+                SavedGameRequestStatus status = Check();
+                if (status == SavedGameRequestStatus.Success && (metadata == null || !metadata.IsOpen))
+                {
+                    status = SavedGameRequestStatus.BadInputError;
+                }
+                byte[] data = null;
+                if (status == SavedGameRequestStatus.Success)
+                {
+                    string path = CloudPath(metadata.Filename);
+                    try
+                    {
+                        data = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+                    }
+                    catch (IOException)
+                    {
+                        status = SavedGameRequestStatus.InternalError;
+                    }
+                }
+                completedCallback(status, data);
+            });
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata,
+            byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            // The bytes are taken now, as the real client sends them with the call.
+            byte[] bytes = updatedBinaryData == null ? null : (byte[])updatedBinaryData.Clone();
+            Engine.Later(() =>
+            {
+                SavedGameRequestStatus status = Check();
+                if (status == SavedGameRequestStatus.Success && (metadata == null || !metadata.IsOpen || bytes == null))
+                {
+                    status = SavedGameRequestStatus.BadInputError;
+                }
+                SavedGameMetadata written = null;
+                if (status == SavedGameRequestStatus.Success)
+                {
+                    string path = CloudPath(metadata.Filename);
+                    try
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(path));
+                        File.WriteAllBytes(path, bytes);
+                        written = new SavedGameMetadata
+                        {
+                            IsOpen = false,
+                            Filename = metadata.Filename,
+                            Description = updateForMetadata.UpdatedDescription ?? metadata.Description,
+                            TotalTimePlayed = updateForMetadata.UpdatedPlayedTime ?? metadata.TotalTimePlayed
+                        };
+                        known[metadata.Filename] = written;
+                    }
+                    catch (IOException)
+                    {
+                        status = SavedGameRequestStatus.InternalError;
+                    }
+                }
+                if (callback != null)
+                {
+                    callback(status, written);
+                }
+            });
+        }
+    }
+}
