@@ -17,7 +17,7 @@ namespace Host {
                 string text = c is UnityEngine.UI.Text ? ((UnityEngine.UI.Text)c).text : c is TextMesh ? ((TextMesh)c).text : null;
                 if (text == null) continue;
                 if (c is Behaviour && !((Behaviour)c).enabled) continue;
-                sb.AppendLine(Path(c.transform) + ": " + Regex.Replace(text, "<[^>]*>", "").Replace("\n", " / "));
+                sb.AppendLine(Path(c.transform) + ": " + Regex.Replace(text, "<[a-zA-Z/][^>]*>", "").Replace("\n", " / "));
             }
             return sb.ToString();
         }

@@ -104,6 +104,7 @@ public class FirstTutorialPopup : MonoBehaviour
             // Prev and Next buttons start hidden at scale 0.
             prevBtn.localScale = Vector3.zero;
             nextBtn.localScale = Vector3.zero;
+            nextBtn.DOScale(tutorialObjSet.Length > 1 ? 1f : 0f, 0.3f);
             RemoveTileSet();
 
             // The hand pointer is shown only on stage 0.
@@ -168,6 +169,8 @@ public class FirstTutorialPopup : MonoBehaviour
             tutorialObjSet[a].SetActive(false);
         }
         tutorialObjSet[curStage].SetActive(true);
+        prevBtn.DOScale(curStage > 0 ? 1f : 0f, 0.3f);
+        nextBtn.DOScale(1f, 0.3f);
 
         if (curStage == 0 && !pointerObj.activeSelf)
         {
@@ -267,6 +270,8 @@ public class FirstTutorialPopup : MonoBehaviour
         {
             tutorialObjSet[curStage + 1].SetActive(true);
             curStage++;
+            prevBtn.DOScale(1f, 0.3f);
+            nextBtn.DOScale(curStage < tutorialObjSet.Length - 1 ? 1f : 0f, 0.3f);
         }
     }
 

@@ -160,9 +160,10 @@ public class IntroManager : MonoBehaviour
 		flowerParticle.gameObject.SetActive(false);
 		wingParticle.gameObject.SetActive(false);
 		fadeInOutImg.DOFade(1, 1).OnComplete(() => {
-			// From Main, curScene is set to Intro before MainScene loads. From CollectionBook,
-			// CollectionScene loads. Any other value fades to white and loads nothing.
-			if (Singleton<DataBase>.GetInstance.curScene == DataBase.SCENE.Main) {
+			// From CharacterSelect (the first pick), curScene is set to Intro before MainScene
+			// loads. From CollectionBook, CollectionScene loads. Any other value fades to white and
+			// loads nothing.
+			if (Singleton<DataBase>.GetInstance.curScene == DataBase.SCENE.CharacterSelect) {
 				Singleton<DataBase>.GetInstance.curScene = DataBase.SCENE.Intro;
 				SceneManager.LoadScene("MainScene");
 			}

@@ -535,7 +535,7 @@ public class MainSceneManager : MonoBehaviour
                         for (int w = 0; w < largePuzzleCount; w++)
                         {
                             // 특정 스테이지의 해당 빅맵 영역이 체크가 되어 있지 않다는 뜻이므로 패스함
-                            tempStringBuilder.Append(normalMapDataSet[i].mapKey[j] + "_" + largePuzzleCount);
+                            tempStringBuilder.Append(normalMapDataSet[i].mapKey[j] + "_" + (w + 1));
                             if (PlayerPrefs.HasKey(tempStringBuilder.ToString()))
                                 curStageClearLevel++;
                             // The builder is cleared after each lookup so the next key is not

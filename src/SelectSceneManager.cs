@@ -494,7 +494,7 @@ public class SelectSceneManager : MonoBehaviour
             else
             {
                 float waitTime = 0;
-                if (Singleton<DataBase>.GetInstance.curScene == DataBase.SCENE.TITLE && Singleton<DataBase>.GetInstance.prevScene == DataBase.SCENE.TITLE)
+                if (Singleton<DataBase>.GetInstance.prevScene == DataBase.SCENE.TITLE)
                 {
                     deerStageViewPanelRect.DOPunchAnchorPos(new Vector2(5, 5), 1, 10).SetEase(Ease.Linear);
                     wolfStageViewPanelRect.DOPunchAnchorPos(new Vector2(5, 5), 1, 10).SetEase(Ease.Linear);

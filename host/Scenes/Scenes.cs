@@ -8,6 +8,14 @@ namespace Host {
         public static void Register() {
             Engine.sceneBuilders.Clear();
             Engine.sceneBuilders["CharacterSelectScene"] = CharacterSelect;
+            Engine.sceneBuilders["IntroScene"] = Intro;
+            Engine.sceneBuilders["MainScene"] = MainScene;
+            Engine.sceneBuilders["Tutorial"] = Tutorial;
+            Engine.sceneBuilders["NormalListScene"] = NormalList;
+            Engine.sceneBuilders["BigmapListScene"] = BigmapList;
+            Engine.sceneBuilders["FinaleScene"] = Finale;
+            Engine.sceneBuilders["Game"] = GameScene;
+            Engine.sceneBuilders["CollectionScene"] = Collection;
         }
 
         // The map lists DataBase held in the first scene; the keys are those of imgInfo.xml.
@@ -68,12 +76,20 @@ namespace Host {
             Build.Set(m, "afterStoryBtnRect", Build.Btn("FinaleButton", c, m.SelectFinaleStoryEvent, 0, -700, 300, 150).transform);
             Build.Set(m, "lineRect", Build.Img("Line", c, 0, 0, 10, 1360).transform);
             Button more = Build.Btn("MoreGameButton", c, m.SelectMoreGamePopupEvent, 250, 800);
-            MoreGameLightEft light = Build.UI("MoreGameLight", more.transform).AddComponent<MoreGameLightEft>();
+            Image lightImg = Build.Img("MoreGameLight", more.transform);
+            MoreGameLightEft light = lightImg.gameObject.AddComponent<MoreGameLightEft>();
             Build.Set(light, "myImgSprSet", Placeholders.Sprites("moreGameLight", 3));
+            Build.Set(light, "myRect", lightImg.rectTransform);
+            Build.Set(light, "myImg", lightImg);
             Build.Btn("DataResetButton", c, m.DataReset, 400, 800);
+            // The doors stand open beside the views, where the scene change leaves them.
+            m.deerStageSelectPanelRect.anchoredPosition = new Vector2(420, 0);
+            m.wolfStageSelectPanelRect.anchoredPosition = new Vector2(-420, 0);
+            Build.UI("DeerFlower", deerView, 0, 300).AddComponent<FlowerParticle>();
+            Build.UI("WolfFlower", wolfView, 0, 300).AddComponent<FlowerParticle>();
 
             Build.Set(m, "percent", Build.Txt("Percent", c));
-            Build.Set(m, "finishRect", Build.Img("ExitNotice", c, 0, -260, 600, 120).transform);
+            Build.Set(m, "finishRect", Build.Img("ExitNotice", c, 0, 100, 600, 120).transform);
             Build.Txt("ExitNoticeText", c.Find("ExitNotice"), "Press back again to quit");
 
             GameObject loading = Build.Hidden(Build.UI("Loading", c, 0, 0, 1080, 1920));
@@ -81,16 +97,77 @@ namespace Host {
             loadingObj.loadingAnimationSet = Placeholders.Sprites("loading", 4);
             Build.Set(m, "loadingImgSet", loading);
 
-            Build.Set(m, "tipPanel", Build.Hidden(Build.UI("TipPanel", c, 0, 0, 900, 1400)).AddComponent<TipPanel>());
-            Build.Set(m, "moreGamePopup", Build.Hidden(Build.UI("MoreGamePopup", c, 0, 0, 900, 1200)).AddComponent<MoreGamePopup>());
-            Build.Set(m, "languageSelectPanel", Build.Hidden(Build.UI("LanguagePanel", c, 0, 0, 900, 1200)).AddComponent<ChangeLanguagePanel>());
+            Build.Set(m, "tipPanel", TipPanelObj(c));
+            Build.Set(m, "moreGamePopup", MoreGamePopupObj(c, more.GetComponent<RectTransform>()));
+            Build.Set(m, "languageSelectPanel", LanguagePanelObj(c));
 
-            foreach (string hidden in new[] { "finaleUnlockEventObj", "endingImgObj", "endingExitBtnObj", "endingDoorObj" }) {
-                Build.Set(m, hidden, Build.Hidden(Build.UI(hidden, c)));
-            }
-            Build.Set(m, "endingLineEftRect", Build.Hidden(Build.Img("EndingLine", c).gameObject).transform);
             Build.Set(m, "fadeInOutImg", Build.Img("Fade", c, 0, 0, 1080, 1920));
+            CharacterSelectFinale(m, c);
             Filler.Fill(canvas);
+        }
+
+        // The tip panel: for each demo a dimmed first set and a hidden second set of images.
+        static TipPanel TipPanelObj(Transform c) {
+            Transform p = Build.Hidden(Build.UI("TipPanel", c, 0, 0, 900, 1400)).transform;
+            TipPanel tip = p.gameObject.AddComponent<TipPanel>();
+            tip.autofillBtn = Build.Btn("AutoFillTipButton", p, tip.StartAutoFillTip, -200, -600).gameObject;
+            tip.cancelBtn = Build.Btn("CancelTipButton", p, tip.StartCancelTip, 200, -600).gameObject;
+            Build.Btn("TipCloseButton", p, tip.ClosePanel, 400, 650);
+            Transform a1 = TipSet(tip, "autoFillFirstImgSet", p, 250), a2 = TipSet(tip, "autoFillSecondImgSet", p, -150);
+            tip.autoFillImg1 = Build.Img("AutoFillImg1", a1, -50);
+            tip.autoFillImg2 = Build.Img("AutoFillImg2", a1, 50);
+            tip.autoFillCheckText2 = Build.Txt("AutoFillCheckText2", a1, "2");
+            tip.autoFillImg3 = Build.Img("AutoFillImg3", a2, -50);
+            tip.autoFillImg4 = Build.Img("AutoFillImg4", a2, 50);
+            tip.autoFillCheckText = Build.Txt("AutoFillCheckText", a2, "2");
+            foreach (string set in new[] { "cancelFirstImgSet", "cancelSecondImgSet" }) {
+                Transform s = TipSet(tip, set, p, set == "cancelFirstImgSet" ? 250 : -150);
+                Build.Img(set + "Cell", s);
+                Build.Txt(set + "Hint", s, "1 1");
+            }
+            tip.autoFillColor = new Color(0.3f, 0.5f, 0.9f, 1f);
+            tip.autoFillFadeOutColor = new Color(0.3f, 0.5f, 0.9f, 0.2f);
+            return tip;
+        }
+
+        static Transform TipSet(TipPanel tip, string field, Transform p, float y) {
+            Image set = Build.Img(field, p, 0, y, 600, 300);
+            Build.Set(tip, field, set.gameObject);
+            return set.transform;
+        }
+
+        // The more-games popup flies out of its button; the third game shows in Korean only.
+        static MoreGamePopup MoreGamePopupObj(Transform c, RectTransform button) {
+            Image bg = Build.Img("MoreGamePopup", c, 0, 0, 1080, 1920);
+            MoreGamePopup popup = Build.Hidden(bg.gameObject).AddComponent<MoreGamePopup>();
+            RectTransform box = Build.Img("MoreGameBox", bg.transform, 0, 0, 800, 600).rectTransform;
+            Build.Set(popup, "fadeInOutImg", bg);
+            Build.Set(popup, "firstStartTargetRect", button);
+            Build.Set(popup, "moreGamePopupRect", box);
+            string[] games = { "bigBlock", "survival", "crossword" };
+            for (int i = 0; i < games.Length; i++) {
+                int n = i + 1;
+                Build.Set(popup, games[i] + "BtnRect", Build.Btn(games[i] + "Button", box, () => popup.AdClickEvent(n), 0, -125, 200, 200).transform);
+            }
+            Build.Btn("MoreGameCloseButton", box, popup.PopupOff, 350, 250);
+            return popup;
+        }
+
+        // Seven language buttons in the order of DataBase.LANGUAGE.
+        static ChangeLanguagePanel LanguagePanelObj(Transform c) {
+            Image bg = Build.Img("LanguagePanel", c, 0, 0, 1080, 1920);
+            ChangeLanguagePanel panel = Build.Hidden(bg.gameObject).AddComponent<ChangeLanguagePanel>();
+            RectTransform popup = Build.Img("LanguagePopup", bg.transform, 0, 0, 900, 1200).rectTransform;
+            Image[] buttons = new Image[7];
+            for (int i = 0; i < buttons.Length; i++) {
+                int n = i;
+                buttons[i] = Build.Btn((DataBase.LANGUAGE)i + "Button", popup, () => panel.LanguageChange(n), 0, 450 - i * 150, 600, 120).GetComponent<Image>();
+            }
+            Build.Btn("LanguageCloseButton", popup, panel.ExitPopup, 400, 550);
+            Build.Set(panel, "popupRect", popup);
+            Build.Set(panel, "bgImg", bg);
+            Build.Set(panel, "btnImgSet", buttons);
+            return panel;
         }
     }
 }
