@@ -3,17 +3,18 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using System.Text;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
 /// Puzzle board of the Game scene: the answer colours, the player's marks, touch marking, hearts,
-/// winning, losing and leaving. The pad, pen and zoom controls are declarations only for now.
+/// winning, losing and leaving; the pad, the pen, pinch zoom and cancelling a stroke.
 /// </summary>
 public class GameManager : MonoBehaviour {
 	// Mark of a cell; NON (0) is an empty cell, X a cell crossed out.
 	public enum TILEINFO { NON, TRUE, X }
-	// Stored in PlayerPrefs "ControlMode", where 1 is the pad.
-	public enum CONTROLLERTYPE { TOUCH, PAD }
+	// Stored in PlayerPrefs "ControlMode", where 1 is the pad and 2 the pen.
+	public enum CONTROLLERTYPE { TOUCH, PAD, PEN }
 	// Pad directions start at 1: PadController indexes its sprites with (int)dir - 1.
 	public enum DIRECTION { NON, UP, DOWN, LEFT, RIGHT }
 
@@ -47,6 +48,16 @@ public class GameManager : MonoBehaviour {
 
 	public int life = 3;
 
+	// Only the chosen mode's controls show; the select tile marks the pad's cursor and the pen's tip.
+	public GameObject padControllerObj;
+	public GameObject penControllerObj;
+	public GameObject selectTileObj;
+	public PenMove penMove;
+	public CancelObj cancelObj;
+	public Image scrollPadImg;
+	public Sprite scrollPadOnSpr;
+	public Sprite scrollPadOffSpr;
+
 	private SpriteRenderer[,] tileSet;
 	private TILEINFO strokeFrom;
 	private TILEINFO strokeTo;
@@ -55,6 +66,20 @@ public class GameManager : MonoBehaviour {
 	private bool gameEnd = false;
 	// Set by the player's marks or a restored save; LineSetting's auto X alone is not progress.
 	private bool noteChanged = false;
+
+	// Each cell the stroke changed as {x, y, mark before}, so a cancel can put it back.
+	private List<int[]> strokeUndo;
+	private CONTROLLERTYPE shownType = (CONTROLLERTYPE)(-1);
+	private int selectX = -1;
+	private int selectY;
+	private int padX;
+	private int padY;
+	private bool padClickWas = false;
+	private Coroutine padMoveRoutine;
+	private bool pinchOn = false;
+	private float pinchDist;
+	private Vector2 pinchMid;
+	private bool zoomed = false;
 
 	/// <summary>
 	/// Reads the puzzle before LineSetting, which builds the clues from it one frame later.
@@ -66,6 +91,11 @@ public class GameManager : MonoBehaviour {
 			db.prevScene = db.curScene;
 		}
 		db.curScene = DataBase.SCENE.Game;
+
+		// The options kept in PlayerPrefs; auto check and auto fill start on.
+		controllerType = (CONTROLLERTYPE)PlayerPrefs.GetInt("ControlMode");
+		partNumMark = PlayerPrefs.GetInt("AutoCheck", 1) == 1;
+		autoFillCloss = PlayerPrefs.GetInt("AutoFill", 1) == 1;
 
 		DataBase.MapData data = db.curStageData;
 		Texture2D atlas = db.playMap == DataBase.MAP.Big ? db.bigMapAtlas : db.normalMapAtlas;
@@ -110,6 +140,8 @@ public class GameManager : MonoBehaviour {
 		}
 
 		tileSet = new SpriteRenderer[width, height];
+		// The pad's cursor starts on the top-left cell.
+		padY = height - 1;
 		for (int x = 0; x < width; x++) {
 			for (int y = 0; y < height; y++) {
 				GameObject tile = Instantiate(tileObj, lineSetting.gameBoard.transform);
@@ -128,9 +160,34 @@ public class GameManager : MonoBehaviour {
 			DataBase.GetInstance.BackButtonClickEvent();
 		}
 
+		if (controllerType != shownType) {
+			ControllerShow();
+		}
+
 		// The clues are built a frame after Start; marks wait for them.
-		if (gameEnd || controllerType != CONTROLLERTYPE.TOUCH || lineSetting.xTextObjSet == null) {
+		if (gameEnd || lineSetting.xTextObjSet == null) {
 			return;
+		}
+
+		PinchZoom();
+
+		// A mouse stroke released on the cancel object is undone.
+		if (Input.GetMouseButtonUp(0) && dragList != null && OnCancelObj()) {
+			CancelStroke();
+		}
+
+		if (controllerType == CONTROLLERTYPE.PAD) {
+			PadUpdate();
+			return;
+		}
+		if (controllerType == CONTROLLERTYPE.PEN) {
+			PenUpdate();
+			return;
+		}
+
+		// A second finger during a stroke undoes it.
+		if (dragList != null && Input.touchCount > 1) {
+			CancelStroke();
 		}
 
 		if (Input.GetMouseButtonDown(0)) {
@@ -153,38 +210,49 @@ public class GameManager : MonoBehaviour {
 	bool BoardCell(Vector3 screenPos, out int x, out int y) {
 		Vector3 world = Camera.main.ScreenToWorldPoint(screenPos);
 		Vector3 local = lineSetting.gameBoard.transform.InverseTransformPoint(world);
+		// A zoomed board shows only the part on its panel, which is one unit wide.
+		Vector3 panel = lineSetting.gamePanel.transform.InverseTransformPoint(world);
 		x = Mathf.FloorToInt((local.x + 0.5f) * width);
 		y = Mathf.FloorToInt((local.y + 0.5f) * height);
-		return x >= 0 && x < width && y >= 0 && y < height;
+		return x >= 0 && x < width && y >= 0 && y < height && Mathf.Abs(panel.x) <= 0.5f && Mathf.Abs(panel.y) <= 0.5f;
+	}
+
+	void TouchStart() {
+		int x, y;
+		if (BoardCell(Input.mousePosition, out x, out y)) {
+			StrokeStart(x, y);
+		}
 	}
 
 	/// <summary>
 	/// The first cell picks the stroke's change: fill or clear in fill mode, X or clear in X mode.
 	/// Only cells in the first cell's state take it.
 	/// </summary>
-	void TouchStart() {
-		int x, y;
-		if (!BoardCell(Input.mousePosition, out x, out y)) {
-			return;
-		}
-
+	void StrokeStart(int x, int y) {
 		TILEINFO mark = tileFill ? TILEINFO.TRUE : TILEINFO.X;
 		strokeFrom = myNote[x, y] == mark ? mark : TILEINFO.NON;
 		strokeTo = myNote[x, y] == mark ? TILEINFO.NON : mark;
 
 		dragList = new List<GameObject>();
+		strokeUndo = new List<int[]>();
 		lastX = x;
 		lastY = y;
+		cancelObj.CancelOn();
 		DragCell(x, y);
 	}
 
-	/// <summary>
-	/// Walks every cell between the last one and the one under the pointer, so a fast drag skips
-	/// none.
-	/// </summary>
 	void TouchMove() {
 		int x, y;
-		if (!BoardCell(Input.mousePosition, out x, out y) || (x == lastX && y == lastY)) {
+		if (BoardCell(Input.mousePosition, out x, out y)) {
+			StrokeMoveTo(x, y);
+		}
+	}
+
+	/// <summary>
+	/// Walks every cell between the last one and the given one, so a fast drag skips none.
+	/// </summary>
+	void StrokeMoveTo(int x, int y) {
+		if (x == lastX && y == lastY) {
 			return;
 		}
 
@@ -205,6 +273,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		if (myNote[x, y] == strokeFrom) {
+			strokeUndo.Add(new int[] { x, y, (int)myNote[x, y] });
 			SetMark(x, y, strokeTo);
 		}
 	}
@@ -421,16 +490,135 @@ public class GameManager : MonoBehaviour {
 		ReturnList();
 	}
 
+	// Shows only the chosen mode's controls; a change ends the stroke and the pad's move.
+	void ControllerShow() {
+		shownType = controllerType;
+		padControllerObj.SetActive(controllerType == CONTROLLERTYPE.PAD);
+		penControllerObj.SetActive(controllerType == CONTROLLERTYPE.PEN);
+		StopPadMove();
+		TouchEnd();
+		if (controllerType == CONTROLLERTYPE.TOUCH) {
+			SelectCell(-1, 0);
+		}
+	}
+
+	// Puts the select tile on a cell and lights its column and row clues; x -1 clears it.
+	void SelectCell(int x, int y) {
+		if (x == selectX && y == selectY) {
+			return;
+		}
+		if (selectX >= 0) {
+			lineSetting.SelectTextColorChange(selectX, selectY, false);
+		}
+		selectX = x;
+		selectY = y;
+		selectTileObj.SetActive(x >= 0);
+		if (x >= 0) {
+			lineSetting.SelectTextColorChange(x, y, true);
+			selectTileObj.transform.localPosition = new Vector3((x + 0.5f) / width - 0.5f, (y + 0.5f) / height - 0.5f, -3);
+			selectTileObj.transform.localScale = new Vector3(1f / width, 1f / height, 1);
+		}
+	}
+
+	/// <summary>
+	/// The cursor shows its cell; a press of the fill or X button marks it (with the scroll pad's
+	/// drag on, PadTouch has already done so) and its release ends the stroke.
+	/// </summary>
+	void PadUpdate() {
+		SelectCell(padX, padY);
+		if (padClickOn && !padClickWas && dragList == null) {
+			UsePadDrag();
+		}
+		else if (!padClickOn && padClickWas) {
+			TouchEnd();
+		}
+		padClickWas = padClickOn;
+	}
+
+	/// <summary>
+	/// Moves the cursor a cell at once, then every 0.1 s after 0.3 s while held.
+	/// </summary>
 	public void StartPadMove(DIRECTION dir) {
+		StopPadMove();
+		padMoveRoutine = StartCoroutine(PadMove(dir));
+	}
+
+	IEnumerator PadMove(DIRECTION dir) {
+		PadStep(dir);
+		yield return new WaitForSeconds(0.3f);
+		while (true) {
+			PadStep(dir);
+			yield return new WaitForSeconds(0.1f);
+		}
 	}
 
 	public void StopPadMove() {
+		if (padMoveRoutine != null) {
+			StopCoroutine(padMoveRoutine);
+			padMoveRoutine = null;
+		}
 	}
 
+	// One cell on, kept on the board; with the scroll pad's drag on, a held button marks it too.
+	void PadStep(DIRECTION dir) {
+		if (gameEnd || lineSetting.xTextObjSet == null) {
+			return;
+		}
+		padX = Mathf.Clamp(padX + (dir == DIRECTION.RIGHT ? 1 : dir == DIRECTION.LEFT ? -1 : 0), 0, width - 1);
+		padY = Mathf.Clamp(padY + (dir == DIRECTION.UP ? 1 : dir == DIRECTION.DOWN ? -1 : 0), 0, height - 1);
+		SelectCell(padX, padY);
+		if (padDragOn && padClickOn && dragList != null) {
+			StrokeMoveTo(padX, padY);
+		}
+	}
+
+	// Starts a stroke on the pad's cursor cell.
 	public void UsePadDrag() {
+		if (gameEnd || lineSetting.xTextObjSet == null) {
+			return;
+		}
+		StrokeStart(padX, padY);
 	}
 
+	// The scroll pad: while on, a held fill or X button marks every cell the cursor moves onto.
+	public void PadDragChange() {
+		SoundManager.GetInstance.ButtonClick();
+		padDragOn = !padDragOn;
+		scrollPadImg.sprite = padDragOn ? scrollPadOnSpr : scrollPadOffSpr;
+	}
+
+	/// <summary>
+	/// The cell under the pen's tip shows; during the pen button's stroke every cell the tip passes
+	/// takes its mark, until a finger is lifted.
+	/// </summary>
+	void PenUpdate() {
+		int x, y;
+		if (BoardCell(penMove.penObj.transform.position, out x, out y)) {
+			SelectCell(x, y);
+			if (dragList != null) {
+				StrokeMoveTo(x, y);
+			}
+		}
+		else {
+			SelectCell(-1, 0);
+		}
+
+		bool fingerUp = Input.GetMouseButtonUp(0);
+		foreach (Touch touch in Input.touches) {
+			fingerUp |= touch.phase == TouchPhase.Ended;
+		}
+		if (fingerUp && dragList != null) {
+			TouchEnd();
+		}
+	}
+
+	// The pen button starts a stroke on the cell under the pen's tip.
 	public void UsePenDrag() {
+		int x, y;
+		if (gameEnd || lineSetting.xTextObjSet == null || !BoardCell(penMove.penObj.transform.position, out x, out y)) {
+			return;
+		}
+		StrokeStart(x, y);
 	}
 
 	/// <summary>
@@ -438,10 +626,49 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public void TouchEnd() {
 		dragList = null;
+		strokeUndo = null;
+		cancelObj.CancelOff();
+	}
+
+	/// <summary>
+	/// Undoes the stroke: its cells, and the auto X they brought, back as they were.
+	/// </summary>
+	void CancelStroke() {
+		List<int[]> undo = strokeUndo;
+		TouchEnd();
+		for (int i = undo.Count - 1; i >= 0; i--) {
+			myNote[undo[i][0], undo[i][1]] = (TILEINFO)undo[i][2];
+			TileDraw(undo[i][0], undo[i][1]);
+		}
+		foreach (int[] cell in undo) {
+			lineSetting.AxisXCheck(cell[0]);
+			lineSetting.AxisYCheck(cell[1]);
+		}
+	}
+
+	// Whether the pointer is on the cancel object, which takes raycasts only while shown.
+	bool OnCancelObj() {
+		List<RaycastResult> hits = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = Input.mousePosition }, hits);
+		return hits.Exists(hit => hit.gameObject == cancelObj.cancelUIObj.gameObject);
+	}
+
+	// The options' reset: every mark cleared; the caller updates the clues.
+	public void ResetNote() {
+		TouchEnd();
+		for (int x = 0; x < width; x++) {
+			for (int y = 0; y < height; y++) {
+				myNote[x, y] = TILEINFO.NON;
+				TileDraw(x, y);
+			}
+		}
 	}
 
 	// LineSetting's auto X of a solved line's empty cells.
 	public void CheckImageDraw(int x, int y) {
+		if (strokeUndo != null) {
+			strokeUndo.Add(new int[] { x, y, (int)myNote[x, y] });
+		}
 		myNote[x, y] = TILEINFO.X;
 		TileDraw(x, y);
 	}
@@ -450,6 +677,63 @@ public class GameManager : MonoBehaviour {
 		tileFill = fillMode;
 	}
 
+	/// <summary>
+	/// Two fingers on the board pinch to zoom it, up to five cells across, and move it with their
+	/// midpoint. The clue bars slide in when the zoom leaves 1 and back when it returns.
+	/// </summary>
+	void PinchZoom() {
+		if (Input.touchCount != 2 || Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(1).phase == TouchPhase.Ended) {
+			pinchOn = false;
+			return;
+		}
+
+		Vector2 p0 = Input.GetTouch(0).position;
+		Vector2 p1 = Input.GetTouch(1).position;
+		Vector2 mid = (p0 + p1) / 2;
+		if (!pinchOn) {
+			// Fingers on the pen, the pad or a button do not pinch.
+			if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) || EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId)) {
+				return;
+			}
+			pinchOn = true;
+		}
+		else {
+			Transform board = lineSetting.gameBoard.transform;
+			float scale = board.localScale.x;
+			float size = Mathf.Clamp(scale * Vector2.Distance(p0, p1) / Mathf.Max(pinchDist, 1), 1, Mathf.Max(1, Mathf.Max(width, height) / 5f));
+			// The board's point under the old midpoint goes under the new one.
+			Vector3 from = PanelPoint(pinchMid);
+			board.localPosition = PanelPoint(mid) + (board.localPosition - from) * (size / scale);
+			lineSetting.SetMapSize(size);
+			lineSetting.LineSizeSetting();
+
+			if (zoomed != size > 1) {
+				zoomed = size > 1;
+				lineSetting.XTextSetPosChangeStart();
+				lineSetting.YTextSetPosChangeStart();
+			}
+		}
+		pinchDist = Vector2.Distance(p0, p1);
+		pinchMid = mid;
+	}
+
+	// A screen point in the panel's space, where the board at zoom 1 is one unit wide.
+	Vector3 PanelPoint(Vector2 screenPos) {
+		Vector3 local = lineSetting.gamePanel.transform.InverseTransformPoint(Camera.main.ScreenToWorldPoint(screenPos));
+		return new Vector3(local.x, local.y, 0);
+	}
+
+	/// <summary>
+	/// Keeps the zoomed board over its whole panel, and moves the minimap's view frame (its size at
+	/// zoom 1 the minimap's) over the part in view.
+	/// </summary>
 	public void MapPosCheck() {
+		Transform board = lineSetting.gameBoard.transform;
+		float size = board.localScale.x;
+		float limit = (size - 1) / 2;
+		board.localPosition = new Vector3(Mathf.Clamp(board.localPosition.x, -limit, limit), Mathf.Clamp(board.localPosition.y, -limit, limit), board.localPosition.z);
+
+		Vector2 frame = ((RectTransform)miniMapViewObj).sizeDelta;
+		miniMapViewObj.localPosition = new Vector3(-board.localPosition.x / size * frame.x, -board.localPosition.y / size * frame.y, 0);
 	}
 }

@@ -14,20 +14,19 @@ namespace Host {
             GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
             LineSetting ls = new GameObject("LineSetting").AddComponent<LineSetting>();
             gm.lineSetting = ls;
-            gm.partNumMark = true;
-            gm.autoFillCloss = true;
             ls.gameManager = gm;
             ls.mainCamera = Camera.main;
 
             // The board is 4.6 units square with its bottom-left at (-1.9, -2.6), inside the
             // camera's 5.6 x 10 view; the column clues sit above it, the row clues to its left.
+            // The scale is on the panel, as LineSetting's clue offsets and slides expect.
             GameObject parent = World("GameParent", null, -1.9f, -2.6f);
-            parent.transform.localScale = new Vector3(4.6f, 4.6f, 1);
             ls.gameParent = parent;
-            ls.gamePanel = World("GamePanel", parent.transform, 0.5f, 0.5f);
+            ls.gamePanel = World("GamePanel", parent.transform, 2.3f, 2.3f);
+            ls.gamePanel.transform.localScale = new Vector3(4.6f, 4.6f, 1);
             ls.gameBoard = World("GameBoard", ls.gamePanel.transform, 0, 0);
-            ls.xTextSet = World("XTextSet", World("XTextBar", parent.transform, 0.5f, 1.03f).transform, 0, 0);
-            ls.yTextSet = World("YTextSet", World("YTextBar", parent.transform, -0.03f, 0.5f).transform, 0, 0);
+            ls.xTextSet = World("XTextSet", World("XTextBar", parent.transform, 2.3f, 4.74f).transform, 0, 0);
+            ls.yTextSet = World("YTextSet", World("YTextBar", parent.transform, -0.14f, 2.3f).transform, 0, 0);
 
             ls.line = WorldPrefab(prefabs, "Line", typeof(SpriteRenderer));
             ls.xTextObj = WorldPrefab(prefabs, "ColumnClue", typeof(TextMesh));
@@ -89,6 +88,8 @@ namespace Host {
             fail.retryBtn = Build.Btn("RetryButton", fp.transform, gm.Retry, 150, -300).gameObject;
             gm.failPanel = fail;
 
+            GameSceneControls(gm, ls, canvas.transform);
+            GameSceneUI(gm, ls, canvas.transform);
             Filler.Fill(canvas, gm.gameObject, ls.gameObject);
         }
 

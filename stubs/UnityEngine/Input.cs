@@ -78,6 +78,13 @@ namespace UnityEngine {
             }
         }
 
+        // Presses mouse button 0 alone, with no touch, as a mouse on a computer does.
+        public static void HostMousePress(Vector2 position) {
+            m_MousePosition = position;
+            if (!mouseHeld) mouseDown = true;
+            mouseHeld = true;
+        }
+
         // Moves a held finger (or, for pointer 0 with no touch, the mouse) to a screen point.
         public static void HostMove(int pointer, Vector2 position) {
             if (pointer == 0) m_MousePosition = position;

@@ -27,6 +27,7 @@ namespace Game.Tests {
                 db.curNormalStageSet = page;
                 db.isClearNormalStageSet = new bool[page.Length];
             }
+            PlayerPrefs.SetInt("OptionTutorial", 1);
             SceneManager.LoadScene("Game");
             h.Run("wait 1");
             return Object.FindObjectOfType<GameManager>();

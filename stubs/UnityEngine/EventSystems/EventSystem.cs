@@ -59,5 +59,13 @@ namespace UnityEngine.EventSystems {
         public bool IsPointerOverGameObject() {
             return Input.touchCount > 0 || Input.GetMouseButton(0) ? RaycastTop(Input.mousePosition) != null : false;
         }
+
+        // For a touch: whether that finger is over a UI object.
+        public bool IsPointerOverGameObject(int pointerId) {
+            foreach (Touch t in Input.touches) {
+                if (t.fingerId == pointerId) return RaycastTop(t.position) != null;
+            }
+            return false;
+        }
     }
 }
