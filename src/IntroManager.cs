@@ -47,7 +47,9 @@ public class IntroManager : MonoBehaviour
 
 		yield return new WaitForSeconds(1.0f);
 
-		introAnimationCoroutine = StartCoroutine(IntroAnimationRoutine(curScene));
+		// A skip during that second has already started the next scene.
+		if (introAnimationCoroutine == null)
+			introAnimationCoroutine = StartCoroutine(IntroAnimationRoutine(curScene));
 	}
 
 	/// <summary>

@@ -95,6 +95,17 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void SkipBeforeTheFirstSceneStartsRunsTheStoryOnce() {
+            using (TestHost h = new TestHost()) {
+                FirstPick(h);
+                h.Run("wait 0.5", "click SkipButton", "wait 1", "click SkipButton", "wait 30");
+                Assert.True(Shown("Title"));
+                Assert.Equal("IntroScene", Scene);
+                Assert.Empty(Engine.errors);
+            }
+        }
+
+        [Fact]
         public void BackKeyLeavesTheStoryMidway() {
             using (TestHost h = new TestHost()) {
                 FirstPick(h);
