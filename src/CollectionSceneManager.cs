@@ -33,8 +33,9 @@ public class CollectionSceneManager : MonoBehaviour {
 
     private void Start() {
         // Recorded before curScene is overwritten so the exit fade can choose between FinaleScene
-        // and MainScene.
-        Singleton<DataBase>.GetInstance.prevScene = Singleton<DataBase>.GetInstance.curScene;
+        // and MainScene; coming back from the intro keeps the screen the book was opened from.
+        if (Singleton<DataBase>.GetInstance.curScene != DataBase.SCENE.CollectionBook)
+            Singleton<DataBase>.GetInstance.prevScene = Singleton<DataBase>.GetInstance.curScene;
         Singleton<DataBase>.GetInstance.curScene = DataBase.SCENE.CollectionBook;
         Singleton<DataBase>.GetInstance.backButtonClickDelegate = ReturnMenu;
 

@@ -377,7 +377,15 @@ public class GameManager : MonoBehaviour {
 		GPGSMng.GetInstance.SaveToCloud();
 
 		successPanel.gameObject.SetActive(true);
-		db.backButtonClickDelegate = ReturnList;
+		db.backButtonClickDelegate = null;
+		StartCoroutine(SuccessBackKey());
+	}
+
+	// The back key leaves as the list button does, once that takes taps (after a due ad).
+	IEnumerator SuccessBackKey() {
+		Button listBtn = successPanel.listBtn.GetComponent<Button>();
+		yield return new WaitUntil(() => listBtn.interactable);
+		DataBase.GetInstance.backButtonClickDelegate = ReturnList;
 	}
 
 	/// <summary>
@@ -656,6 +664,8 @@ public class GameManager : MonoBehaviour {
 	// The options' reset: every mark cleared; the caller updates the clues.
 	public void ResetNote() {
 		TouchEnd();
+		noteChanged = false;
+		PlayerPrefs.DeleteKey(SaveKey());
 		for (int x = 0; x < width; x++) {
 			for (int y = 0; y < height; y++) {
 				myNote[x, y] = TILEINFO.NON;

@@ -81,7 +81,7 @@ namespace Game.Tests {
                 Assert.Equal("optionOnSpr", Sprite("ControlMode_PAD"));
 
                 Assert.Contains("scene NormalListScene", h.Run("click OptionBackButton"));
-                Assert.True(PlayerPrefs.HasKey("Save_1001"));
+                Assert.False(PlayerPrefs.HasKey("Save_1001"));
                 gm = Open(h, "1002");
                 Assert.False(gm.partNumMark || gm.autoFillCloss);
                 Assert.Equal(GameManager.CONTROLLERTYPE.PAD, gm.controllerType);
@@ -137,10 +137,12 @@ namespace Game.Tests {
                 Assert.True(gm.successPanel.gameObject.activeSelf);
                 Assert.Equal(4, db.adClearCount);
                 Assert.False(gm.successPanel.listBtn.GetComponent<Button>().interactable);
+                Assert.DoesNotContain("scene", h.Run("key escape"));
                 string shown = h.Run("wait 5");
                 Assert.Contains("ad: interstitial shown", shown);
                 Assert.Equal(0, db.adClearCount + db.adTimeCount);
                 Assert.True(gm.successPanel.listBtn.GetComponent<Button>().interactable);
+                Assert.Contains("scene NormalListScene", h.Run("key escape"));
                 Assert.Empty(Engine.errors);
             }
         }

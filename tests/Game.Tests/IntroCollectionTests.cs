@@ -215,7 +215,7 @@ namespace Game.Tests {
         [Fact]
         public void IntroButtonPlaysTheIntroAndComesBackToTheBook() {
             using (TestHost h = new TestHost()) {
-                OpenBook(h, DataBase.SCENE.Main);
+                OpenBook(h, DataBase.SCENE.FinaleList);
                 h.Run("click IntroButton", "wait 1");
                 Assert.Equal("IntroScene", Scene);
                 h.Run("wait 3");
@@ -224,6 +224,8 @@ namespace Game.Tests {
                 Assert.Equal("CollectionScene", Scene);
                 Assert.Equal(DataBase.SCENE.CollectionBook, TestHost.Db.curScene);
                 Assert.NotNull(Find<CollectionSceneManager>());
+                h.Run("key escape", "wait 1.5");
+                Assert.Equal("FinaleScene", Scene);
                 Assert.Empty(Engine.errors);
             }
         }

@@ -289,6 +289,7 @@ namespace UnityEngine {
                 }
             }
             else {
+                Engine.AddRoot(clone);
                 t.localPosition = src.position; t.localRotation = src.rotation;
             }
             Engine.Refresh(clone);
