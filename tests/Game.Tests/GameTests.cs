@@ -195,6 +195,22 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void APieceWonInPlayShowsOnTheBigMapList() {
+            using (TestHost h = new TestHost()) {
+                h.Run("wait 3");
+                PlayerPrefs.SetInt("FirstStart", 3);
+                PlayerPrefs.SetInt("OptionTutorial", 1);
+                h.Run("click DeerButton", "wait 4", "click Chapter1Button", "wait 3", "click BigMapBtn#0", "wait 2");
+                Solve(h, Object.FindObjectOfType<GameManager>());
+                Assert.Contains("scene BigmapListScene", h.Run("wait 3", "click ListButton", "wait 1"));
+                Assert.NotEmpty(Engine.ActiveObjects<BigmapPartClearEft>());
+                Assert.Contains("MapPage0/ClearNum: 1 / 4", h.Run("wait 2", "show"));
+                Assert.True(PlayerPrefs.HasKey("1301_1"));
+                Assert.Empty(Engine.errors);
+            }
+        }
+
+        [Fact]
         public void LeavingMidwayKeepsTheMarksAndComingBackRestoresThem() {
             using (TestHost h = new TestHost()) {
                 h.Run("wait 1");

@@ -18,6 +18,7 @@ namespace Game.Tests {
             h.Run("wait 3");
             if (before != null) before();
             PlayerPrefs.SetInt("FirstStart", firstStart);
+            PlayerPrefs.SetInt("OptionTutorial", 1);
             foreach (string key in prefs) PlayerPrefs.SetInt(key, 1);
             h.Run("click " + character + "Button");
             Until("MainScene");
@@ -32,15 +33,18 @@ namespace Game.Tests {
             Assert.Equal(scene, Scene());
         }
 
-        // Comes back from the Game scene after a win, as the Game scene leaves things.
-        static void WinAndReturn(TestHost h, string key, int index, params string[] more) {
-            Assert.Equal("Game", Scene());
-            PlayerPrefs.SetInt(key, 1);
-            foreach (string k in more) PlayerPrefs.SetInt(k, 1);
-            TestHost.Db.stageClr = true;
-            TestHost.Db.isClearNormalStageSet[index] = true;
-            SceneManager.LoadScene("NormalListScene");
-            Engine.Frame();
+        // Wins the open puzzle in the Game scene cell by cell, then goes back with the list button.
+        static void WinAndReturn(TestHost h) {
+            Until("Game");
+            h.Run("wait 1");
+            GameManager gm = Object.FindObjectOfType<GameManager>();
+            for (int x = 0; x < gm.width; x++) {
+                for (int y = 0; y < gm.height; y++) {
+                    if (gm.colorSet[x, y].a > 0 && gm.myNote[x, y] != GameManager.TILEINFO.TRUE) h.Run("press @Tile_" + x + "_" + y, "release");
+                }
+            }
+            h.Run("wait 3", "click ListButton");
+            Until("NormalListScene");
             Engine.Frame();
         }
 
@@ -131,7 +135,7 @@ namespace Game.Tests {
         public void ComingBackRevealsNewWinsAndReopensThePanelOfAPiece() {
             using (TestHost h = Open("Deer", "Easy", 3, "1003_1", "1003_2", "1003_3")) {
                 h.Run("wait 1", "click Stage0");
-                WinAndReturn(h, "1001", 0);
+                WinAndReturn(h);
                 Assert.Equal("", Stage(0).imageName.text);
                 Assert.False(Stage(0).clrImg.enabled);
                 h.Run("wait 0.1");
@@ -147,7 +151,7 @@ namespace Game.Tests {
 
                 // The last piece: the panel comes back with the whole picture's name.
                 h.Run("click Stage2", "wait 1", "click NormalBigMapBtn#3");
-                WinAndReturn(h, "1003_4", 2, "1003");
+                WinAndReturn(h);
                 Assert.True(Obj("NormalBigmapManager").activeSelf);
                 Assert.Contains("MapName: Mushroom", h.Run("wait 1", "show"));
                 Assert.Contains("ClearNumber: 5/6", h.Run("show"));
@@ -165,7 +169,7 @@ namespace Game.Tests {
             using (TestHost h = Open("Wolf", "Normal", 3, twoPages, "2101", "2103_1", "2103_2", "2103_3")) {
                 h.Run("wait 1", "click Stage1");
                 TestHost.Db.isClearNormalStageSet[0] = true;   // a win earlier in this set
-                WinAndReturn(h, "2102", 1);
+                WinAndReturn(h);
                 h.Run("wait 0.1");
                 Assert.Single(Engine.ActiveObjects<GetNewPuzzleEft>());
                 h.Run("wait 0.2");
@@ -175,7 +179,7 @@ namespace Game.Tests {
 
                 // The last piece wins the whole page: no panel, the stage is revealed, the view moves on.
                 h.Run("click Stage2", "wait 1", "click NormalBigMapBtn#3");
-                WinAndReturn(h, "2103_4", 2, "2103");
+                WinAndReturn(h);
                 Assert.Empty(Engine.ActiveObjects<NormalBigmapManager>());
                 Assert.Equal("4 / 4", Stage(2).imageName.text);
                 h.Run("wait 1.2");
