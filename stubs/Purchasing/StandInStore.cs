@@ -1,4 +1,4 @@
-// Stand-in for the app store behind Unity IAP (namespace Stores, which GPGSMng.cs imports), written for this project; not Unity's or Google's code.
+// Stand-in for the app store behind Unity IAP (namespace Stores), written for this project; not Unity's or Google's code.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
