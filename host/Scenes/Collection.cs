@@ -11,7 +11,7 @@ namespace Host {
             CollectionSceneManager m = Build.UI("CollectionSceneManager", c, 0, 0, 1080, 1920).AddComponent<CollectionSceneManager>();
             Build.Img("Book", c, 0, 0, 1080, 1920);
 
-            // A row of buttons per set, in DataBase's order.
+            // Rows of up to eight buttons per set, in DataBase's order.
             string[] deer = deerBig.SelectMany(k => k).ToArray(), wolf = wolfBig.SelectMany(k => k).ToArray();
             m.deerBtnSet = IllustRow(m, c, "Deer", deer, 500);
             m.wolfBtnSet = IllustRow(m, c, "Wolf", wolf, 100);
@@ -52,7 +52,7 @@ namespace Host {
         static IllustBtn[] IllustRow(CollectionSceneManager m, Transform c, string name, string[] keys, float y) {
             IllustBtn[] set = new IllustBtn[keys.Length];
             for (int i = 0; i < keys.Length; i++) {
-                IllustBtn b = Build.Img(name + "Illust" + i, c, -420 + i * 120, y, 110, 110).gameObject.AddComponent<IllustBtn>();
+                IllustBtn b = Build.Img(name + "Illust" + i, c, -420 + i % 8 * 120, y - i / 8 * 120, 110, 110).gameObject.AddComponent<IllustBtn>();
                 b.collectionSceneManager = m;
                 b.btnImg = Build.Img("Picture", b.transform, 0, 0, 100, 100);
                 b.btnRect = b.btnImg.rectTransform;

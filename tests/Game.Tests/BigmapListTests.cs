@@ -80,7 +80,7 @@ namespace Game.Tests {
                 Assert.Equal(1f, Page(0).bigMapClearIllustImg.color.a, 3);
                 Assert.Equal("illust_1401", Page(0).bigMapClearIllustImg.sprite.name);
                 Assert.Equal(0f, Page(1).bigMapClearIllustImg.color.a, 3);
-                Assert.Equal("unlockForcusImg lockImg", Toggles());
+                Assert.Equal("unlockForcusImg lockImg lockImg lockImg lockImg", Toggles());
                 Assert.Empty(Engine.errors);
             }
         }
@@ -118,7 +118,7 @@ namespace Game.Tests {
                 Assert.Equal(2, Effects(1));
                 Assert.Equal(0, Effects(0));
                 Assert.Equal(-1080f, ((RectTransform)Build.Get(Object.FindObjectOfType<HorizontalScrollSnap>(), "content")).anchoredPosition.x);
-                Assert.Equal("lockImg lockForcusImg", Toggles());
+                Assert.Equal("lockImg lockForcusImg lockImg lockImg lockImg", Toggles());
                 h.Run("wait 2");
                 Assert.Equal(1f, Piece(1, 2).myImg.color.a, 3);
                 Assert.Contains("MapPage1/ClearNum: 4 / 5", h.Run("show"));
@@ -127,11 +127,11 @@ namespace Game.Tests {
                 // The last piece: the reveal, then the name and description typed in German.
                 PlayAndWin(h, "BigMapBtn#9", "1302", true, 6);
                 Assert.Single(Page(1).GetComponentsInChildren<GetNewBigmapEft>());
-                Assert.Equal("lockImg lockForcusImg", Toggles());
+                Assert.Equal("lockImg lockForcusImg lockImg lockImg lockImg", Toggles());
                 Assert.False(Bubble.activeSelf);
                 h.Run("wait 2.6");
                 Assert.Empty(Page(1).GetComponentsInChildren<GetNewBigmapEft>());
-                Assert.Equal("lockImg unlockForcusImg", Toggles());
+                Assert.Equal("lockImg unlockForcusImg lockImg lockImg lockImg", Toggles());
                 Assert.True(Bubble.activeSelf);
                 Assert.Equal(1f, Page(1).bigMapClearIllustImg.color.a, 3);
                 h.Run("wait 7");
@@ -179,7 +179,7 @@ namespace Game.Tests {
                 Open(h, DataBase.CHARACTER.Deer, 0);
                 Assert.DoesNotContain("scene MainScene", h.Run("click BackButton", "wait 0.3"));
                 Assert.Contains("scene MainScene", h.Run("wait 0.5"));
-                Assert.Contains("Chapter1Clear: 1/2", h.Run("wait 2", "show"));
+                Assert.Contains("Chapter1Clear: 1/5", h.Run("wait 2", "show"));
                 Assert.Empty(Engine.errors);
             }
         }
@@ -191,12 +191,12 @@ namespace Game.Tests {
                 Assert.Contains("MapPage0/MapName: ?", Open(h, DataBase.CHARACTER.Wolf, 3) + h.Run("show"));
                 Assert.Equal("2601", (string)Build.Get(Page(0), "key"));
                 h.Run("click NextButton", "wait 1");
-                Assert.Equal("lockImg lockForcusImg", Toggles());
+                Assert.Equal("lockImg lockForcusImg lockImg lockImg", Toggles());
                 Assert.Equal(1, PlayerPrefs.GetInt("Wolf_BigmapList_3_ScrollView"));
                 h.Run("click BackButton", "wait 1");
 
                 Open(h, DataBase.CHARACTER.Wolf, 3);
-                Assert.Equal("lockImg lockForcusImg", Toggles());
+                Assert.Equal("lockImg lockForcusImg lockImg lockImg", Toggles());
                 Assert.Equal(-1080f, ((RectTransform)Build.Get(Object.FindObjectOfType<HorizontalScrollSnap>(), "content")).anchoredPosition.x);
                 Assert.Contains("MapPage1/ClearNum: 0 / 5", h.Run("show"));
                 Assert.False(Piece(1, 4).myBtn.interactable);

@@ -127,13 +127,13 @@ namespace Game.Tests {
                 PlayerPrefs.SetInt("3002", 1);
                 OpenBook(h, DataBase.SCENE.Main);
                 CollectionSceneManager m = Find<CollectionSceneManager>();
-                Assert.Equal(8, m.deerBtnSet.Length);
-                Assert.Equal(8, m.wolfBtnSet.Length);
+                Assert.Equal(19, m.deerBtnSet.Length);
+                Assert.Equal(19, m.wolfBtnSet.Length);
                 Assert.Equal(2, m.finaleBtnSet.Length);
                 Assert.Equal("deerLockSpr", m.deerBtnSet[0].btnImg.sprite.name);
                 Assert.Equal("illustBtn_1302", m.deerBtnSet[1].btnImg.sprite.name);
-                Assert.Equal("wolfLockSpr", m.wolfBtnSet[5].btnImg.sprite.name);
-                Assert.Equal("illustBtn_2601", m.wolfBtnSet[6].btnImg.sprite.name);
+                Assert.Equal("wolfLockSpr", m.wolfBtnSet[14].btnImg.sprite.name);
+                Assert.Equal("illustBtn_2601", m.wolfBtnSet[15].btnImg.sprite.name);
                 Assert.Equal("finaleLockSpr", m.finaleBtnSet[0].btnImg.sprite.name);
                 Assert.Equal("illustBtn_3002", m.finaleBtnSet[1].btnImg.sprite.name);
                 Assert.Equal(new Vector2(3.5f, -6.5f), m.finaleBtnSet[1].btnRect.anchoredPosition);
@@ -153,7 +153,7 @@ namespace Game.Tests {
                 Assert.Equal("illust_1301", popup.illustImg.sprite.name);
                 Assert.Equal("Soleil", popup.nameText.text);
                 Assert.Equal("Le soleil sourit au pré.", popup.discText.text);
-                Assert.Equal("1 / 10", Find<CollectionSceneManager>().curIllustNumText.text);
+                Assert.Equal("1 / 21", Find<CollectionSceneManager>().curIllustNumText.text);
 
                 h.Run("click ExitButton", "wait 1", "click DeerIllust1", "wait 1");
                 Assert.Equal("< ? >", popup.nameText.text);
@@ -170,24 +170,24 @@ namespace Game.Tests {
                 CollectionSceneManager m = Find<CollectionSceneManager>();
                 h.Run("click WolfIllust1", "click PrevButton");
                 Assert.Equal(DataBase.CHARACTER.Wolf, m.curPopupChar);
-                Assert.Equal("1 / 10", m.curIllustNumText.text);
+                Assert.Equal("1 / 21", m.curIllustNumText.text);
                 Assert.False(m.prevBtnObj.activeSelf);
 
-                for (int i = 0; i < 7; i++) h.Run("click NextButton");
-                Assert.Equal("8 / 10", m.curIllustNumText.text);
+                for (int i = 0; i < 18; i++) h.Run("click NextButton");
+                Assert.Equal("19 / 21", m.curIllustNumText.text);
                 Assert.True(m.prevBtnObj.activeSelf);
                 h.Run("click NextButton");
                 Assert.Equal(DataBase.CHARACTER.Together, m.curPopupChar);
-                Assert.Equal("9 / 10", m.curIllustNumText.text);
+                Assert.Equal("20 / 21", m.curIllustNumText.text);
 
                 // A swipe to the left steps on, to the right steps back.
                 string printed = h.Run("drag DragArea 700 1200", "drag DragArea 300 1200", "up DragArea");
-                Assert.Equal("10 / 10", m.curIllustNumText.text);
+                Assert.Equal("21 / 21", m.curIllustNumText.text);
                 Assert.False(m.nextBtnObj.activeSelf);
                 printed += h.Run("drag DragArea 300 1200", "drag DragArea 700 1200", "up DragArea", "click PrevButton");
                 Assert.Equal(DataBase.CHARACTER.Wolf, m.curPopupChar);
-                Assert.Equal(7, m.curPopupNum);
-                Assert.Equal("8 / 10", m.curIllustNumText.text);
+                Assert.Equal(18, m.curPopupNum);
+                Assert.Equal("19 / 21", m.curIllustNumText.text);
                 Assert.DoesNotContain("error", printed);
                 Assert.Empty(Engine.errors);
             }

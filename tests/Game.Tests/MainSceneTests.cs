@@ -35,7 +35,6 @@ namespace Game.Tests {
         static GameObject Obj(string name) { return Engine.AllGameObjects().First(g => g.name == name); }
         static T Get<T>(string name) where T : Component { return Obj(name).GetComponent<T>(); }
         static float PageX(string character) { return ((RectTransform)Obj(character + "IllustView").transform.GetChild(0)).anchoredPosition.x; }
-        static MainSceneManager.LevelBarSetting Bar() { return (MainSceneManager.LevelBarSetting)Build.Get(Object.FindObjectOfType<MainSceneManager>(), "levelBarSetting"); }
 
         // Runs a button or key, checks the exit animation holds the scene, then returns the next scene.
         static string Leave(TestHost h, string command) {
@@ -50,8 +49,8 @@ namespace Game.Tests {
         public void ScreenTakesTheWolfLookAndCountsWonMapsAndPieces() {
             using (TestHost h = OpenMain("Wolf", "2301", "2001", "2003_1", "2003_3", "2203")) {
                 string shown = h.Run("show");
-                Assert.Contains("Chapter1Clear: 1/2", shown);
-                Assert.Contains("Chapter2Clear: 0/2", shown);
+                Assert.Contains("Chapter1Clear: 1/5", shown);
+                Assert.Contains("Chapter2Clear: 0/5", shown);
                 Assert.Contains("EasyClear: 3/6", shown);   // 2001 and pieces 1 and 3 of 2003
                 Assert.Contains("NormalClear: 0/6", shown);
                 Assert.Contains("HardClear: 4/6", shown);   // 2203 won whole: its four pieces
@@ -121,19 +120,31 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void LevelFourPulsesTheBackButtonOnlyWhileTheFinaleIsClosed() {
-            using (TestHost h = OpenMain("Deer", "DeerLevel_0", "DeerLevel_1", "DeerLevel_2", "DeerLevel_3", "FinaleOpen")) {
-                // Eighteen big maps reach level 4; the host's data holds eight a character.
-                Bar().LevelBarSettingStart(18);
+        public void LevelFourPulsesTheBackButtonUntilTheFinaleOpens() {
+            // Eighteen won big maps reach level 4, one short of the nineteen that open the finale.
+            string[] deer = MapLists.deerBig.SelectMany(c => c).ToArray();
+            using (TestHost h = OpenMain("Deer", deer.Take(18).Concat(new[] { "DeerLevel_0", "DeerLevel_1", "DeerLevel_2", "DeerLevel_3" }).ToArray())) {
+                Assert.Equal("level_4", Get<Image>("LevelImg").sprite.name);
                 Assert.Equal("DeerIllust_4", Get<Image>("NewIllust").sprite.name);
                 Assert.Contains("achievement ACHIEVEMENT_ID_DEER_4", h.Run("wait 9"));
+                Assert.True(Obj("BackButton").transform.localScale.x > 1.01f);
+
+                // The nineteenth: the next character select opens the finale, and back here nothing pulses.
+                PlayerPrefs.SetInt(deer[18], 1);
+                Assert.Equal("CharacterSelectScene", Leave(h, "click BackButton"));
+                h.Run("wait 5");
+                Assert.Equal(1, PlayerPrefs.GetInt("FinaleOpen"));
+                h.Run("click DeerButton", "wait 14");   // about 3 s of loading, then the scene
+                Assert.Equal("MainScene", Scene());
                 Assert.Equal(Vector3.one, Obj("BackButton").transform.localScale);
 
-                PlayerPrefs.DeleteKey("FinaleOpen");
-                PlayerPrefs.DeleteKey("DeerLevel_4");
-                Bar().LevelBarSettingStart(18);
-                h.Run("wait 8.5");
-                Assert.True(Obj("BackButton").transform.localScale.x > 1.01f);
+                // The wolf first reaching level 4 with the finale open gets its illustration, no pulse.
+                foreach (string k in MapLists.wolfBig.SelectMany(c => c).Take(18)) PlayerPrefs.SetInt(k, 1);
+                Assert.Equal("CharacterSelectScene", Leave(h, "click BackButton"));
+                h.Run("wait 5", "click WolfButton", "wait 14");
+                Assert.Equal("WolfIllust_4", Get<Image>("NewIllust").sprite.name);
+                Assert.False(Obj("GetNewIllustPanel").activeSelf);
+                Assert.Equal(Vector3.one, Obj("BackButton").transform.localScale);
                 Assert.Empty(Engine.errors);
             }
         }

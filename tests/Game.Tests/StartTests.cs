@@ -11,7 +11,7 @@ namespace Game.Tests {
                 string shown = h.Run("wait 3", "show");
                 Assert.Contains("scene: CharacterSelectScene", shown);
                 Assert.Equal(DataBase.SCENE.CharacterSelect, TestHost.Db.curScene);
-                Assert.Equal(36, TestHost.Db.mapData.Count);
+                Assert.Equal(58, TestHost.Db.mapData.Count);
                 Assert.NotNull(TestHost.Db.normalMapAtlas);
                 Assert.Contains("FirstStart = 0", h.Run("prefs"));
                 Assert.Empty(Engine.errors);
