@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using T = GameManager.TILEINFO;
 
@@ -14,16 +13,7 @@ namespace Game.Tests {
         static GameManager Open(TestHost h, string key, int mode) {
             h.Run("wait 1");
             PlayerPrefs.SetInt("ControlMode", mode);
-            PlayerPrefs.SetInt("OptionTutorial", 1);
-            DataBase db = TestHost.Db;
-            db.playMap = DataBase.MAP.Normal;
-            db.curScene = DataBase.SCENE.NormalList;
-            db.curStage = key;
-            db.curStageData = db.mapData[key];
-            db.bigMapZoneNum = 0;
-            SceneManager.LoadScene("Game");
-            h.Run("wait 1");
-            return Object.FindObjectOfType<GameManager>();
+            return Play.Open(h, key);
         }
 
         static Vector2 At(string name) { return HostApp.ScreenPoint(HostApp.FindComponent(name).gameObject); }

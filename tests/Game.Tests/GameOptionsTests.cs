@@ -2,7 +2,6 @@
 using System.Linq;
 using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using T = GameManager.TILEINFO;
@@ -12,35 +11,11 @@ namespace Game.Tests {
         // A stage of the normal list, as the list opens it; tutorialSeen as after the first game.
         static GameManager Open(TestHost h, string key, bool tutorialSeen = true) {
             h.Run("wait 1");
-            if (tutorialSeen) PlayerPrefs.SetInt("OptionTutorial", 1);
-            DataBase db = TestHost.Db;
-            db.playMap = DataBase.MAP.Normal;
-            db.curScene = DataBase.SCENE.NormalList;
-            db.curStage = key;
-            db.curStageData = db.mapData[key];
-            db.bigMapZoneNum = 0;
-            db.curNormalStageSet = new[] { "1001", "1002", "1003" };
-            db.isClearNormalStageSet = new bool[3];
-            SceneManager.LoadScene("Game");
-            h.Run("wait 1");
-            return Object.FindObjectOfType<GameManager>();
+            return Play.Open(h, key, tutorialSeen: tutorialSeen);
         }
 
         static bool Active(string name) { return Engine.AllGameObjects().Any(g => g.name == name && g.activeInHierarchy); }
         static string Sprite(string name) { return HostApp.FindComponent(name).GetComponent<Image>().sprite.name; }
-
-        // Fills every picture cell, a row's run per stroke.
-        static void Solve(TestHost h, GameManager gm) {
-            for (int y = 0; y < gm.height; y++) {
-                for (int x = 0; x < gm.width; x++) {
-                    if (gm.colorSet[x, y].a == 0 || (x > 0 && gm.colorSet[x - 1, y].a != 0)) continue;
-                    int end = x;
-                    while (end + 1 < gm.width && gm.colorSet[end + 1, y].a != 0) end++;
-                    Vector2 p = HostApp.ScreenPoint(HostApp.FindComponent("Tile_" + end + "_" + y).gameObject);
-                    h.Run("press @Tile_" + x + "_" + y, "move " + (int)p.x + " " + (int)p.y, "release");
-                }
-            }
-        }
 
         [Fact]
         public void OptionsKeepMusicSoundsModeAutoCheckAndFillResetTheBoardAndGoBack() {
@@ -133,7 +108,7 @@ namespace Game.Tests {
                 GameManager gm = Open(h, "1001");
                 h.Run("wait 10");
                 Assert.Equal(61, db.adTimeCount);
-                Solve(h, gm);
+                Play.Solve(h, gm);
                 Assert.True(gm.successPanel.gameObject.activeSelf);
                 Assert.Equal(4, db.adClearCount);
                 Assert.False(gm.successPanel.listBtn.GetComponent<Button>().interactable);
@@ -163,7 +138,7 @@ namespace Game.Tests {
                 // With AdOff a win holds no button and shows no ad; the clock stops all the same.
                 PlayerPrefs.SetInt("AdOff", 1);
                 Assert.False(ui.CheckShowAds());
-                Solve(h, gm);
+                Play.Solve(h, gm);
                 Assert.True(gm.successPanel.listBtn.GetComponent<Button>().interactable);
                 int stopped = db.adTimeCount;
                 Assert.DoesNotContain("interstitial", h.Run("wait 5"));

@@ -1,7 +1,6 @@
 // The Game scene's jobs: clues, marking, hearts, winning and leaving, from the normal list and a
 // big-map piece; then the rules they rest on.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -10,58 +9,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using T = GameManager.TILEINFO;
+using static Game.Tests.Play;
 
 namespace Game.Tests {
     public class GameTests {
-        static readonly string[] page = { "1001", "1002", "1003" };
-
-        // Sets DataBase as the list screens do, then opens the Game scene.
-        static GameManager Open(TestHost h, string key, int zone = 0, DataBase.SCENE from = DataBase.SCENE.NormalList) {
-            DataBase db = TestHost.Db;
-            db.playMap = from == DataBase.SCENE.NormalList ? DataBase.MAP.Normal : DataBase.MAP.Big;
-            db.curScene = from;
-            db.curStage = key;
-            db.curStageData = db.mapData[key];
-            db.bigMapZoneNum = zone;
-            if (from == DataBase.SCENE.NormalList && db.curNormalStageSet == null) {
-                db.curNormalStageSet = page;
-                db.isClearNormalStageSet = new bool[page.Length];
-            }
-            PlayerPrefs.SetInt("OptionTutorial", 1);
-            SceneManager.LoadScene("Game");
-            h.Run("wait 1");
-            return Object.FindObjectOfType<GameManager>();
-        }
-
-        static string Move(int x, int y) {
-            Vector2 p = HostApp.ScreenPoint(HostApp.FindComponent("Tile_" + x + "_" + y).gameObject);
-            return string.Format(CultureInfo.InvariantCulture, "move {0} {1}", p.x, p.y);
-        }
-
-        // A stroke from one cell to another: press, drag, release.
-        static void Stroke(TestHost h, int x0, int y0, int x1, int y1) {
-            h.Run("press @Tile_" + x0 + "_" + y0, Move(x1, y1), "release");
-        }
-
-        // Each row's runs of picture cells as (y, first x, last x).
-        static List<int[]> Runs(GameManager gm) {
-            List<int[]> runs = new List<int[]>();
-            for (int y = 0; y < gm.height; y++) {
-                for (int x = 0; x < gm.width; x++) {
-                    if (gm.colorSet[x, y].a == 0 || (x > 0 && gm.colorSet[x - 1, y].a != 0)) continue;
-                    int end = x;
-                    while (end + 1 < gm.width && gm.colorSet[end + 1, y].a != 0) end++;
-                    runs.Add(new[] { y, x, end });
-                }
-            }
-            return runs;
-        }
-
-        // Fills the picture run by run, as a player who knows it would.
-        static void Solve(TestHost h, GameManager gm) {
-            foreach (int[] r in Runs(gm)) Stroke(h, r[1], r[0], r[2], r[0]);
-        }
-
         // A line's clue: its runs of picture cells, or 0.
         static string Clue(IEnumerable<bool> cells) {
             string runs = string.Join(" ", Regex.Matches(string.Concat(cells.Select(c => c ? "#" : ".")), "#+").Select(m => m.Length));

@@ -33,16 +33,11 @@ namespace Game.Tests {
             Assert.Equal(scene, Scene());
         }
 
-        // Wins the open puzzle in the Game scene cell by cell, then goes back with the list button.
+        // Wins the open puzzle in the Game scene, then goes back with the list button.
         static void WinAndReturn(TestHost h) {
             Until("Game");
             h.Run("wait 1");
-            GameManager gm = Object.FindObjectOfType<GameManager>();
-            for (int x = 0; x < gm.width; x++) {
-                for (int y = 0; y < gm.height; y++) {
-                    if (gm.colorSet[x, y].a > 0 && gm.myNote[x, y] != GameManager.TILEINFO.TRUE) h.Run("press @Tile_" + x + "_" + y, "release");
-                }
-            }
+            Play.Solve(h, Object.FindObjectOfType<GameManager>());
             h.Run("wait 3", "click ListButton");
             Until("NormalListScene");
             Engine.Frame();
