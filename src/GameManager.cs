@@ -146,13 +146,22 @@ public class GameManager : MonoBehaviour {
 			for (int y = 0; y < height; y++) {
 				GameObject tile = Instantiate(tileObj, lineSetting.gameBoard.transform);
 				tile.name = "Tile_" + x + "_" + y;
-				// The board is one unit wide in its own space, centred on it.
-				tile.transform.localPosition = new Vector3((x + 0.5f) / width - 0.5f, (y + 0.5f) / height - 0.5f, 0);
-				tile.transform.localScale = new Vector3(1f / width, 1f / height, 1);
+				CellPlace(tile.transform, x, y, 0);
 				tileSet[x, y] = tile.GetComponent<SpriteRenderer>();
 				TileDraw(x, y);
 			}
 		}
+	}
+
+	// Puts an object on a cell: the board is one unit wide in its own space, centred on it.
+	void CellPlace(Transform t, int x, int y, float z) {
+		t.localPosition = new Vector3((x + 0.5f) / width - 0.5f, (y + 0.5f) / height - 0.5f, z);
+		t.localScale = new Vector3(1f / width, 1f / height, 1);
+	}
+
+	// Marks wait for the clues, built a frame after Start, and end with the game.
+	bool BoardReady() {
+		return !gameEnd && lineSetting.xTextObjSet != null;
 	}
 
 	void Update() {
@@ -164,8 +173,7 @@ public class GameManager : MonoBehaviour {
 			ControllerShow();
 		}
 
-		// The clues are built a frame after Start; marks wait for them.
-		if (gameEnd || lineSetting.xTextObjSet == null) {
+		if (!BoardReady()) {
 			return;
 		}
 
@@ -347,7 +355,7 @@ public class GameManager : MonoBehaviour {
 
 		bool mapWon = true;
 		if (db.bigMapZoneNum != 0) {
-			int pieceCount = db.curStageData.width * db.curStageData.height / (db.curStageData.size * db.curStageData.size);
+			int pieceCount = PieceCount(db.curStageData);
 			if (db.isClearBigmapStageSet == null || db.isClearBigmapStageSet.Length != pieceCount) {
 				db.isClearBigmapStageSet = new bool[pieceCount];
 			}
@@ -394,13 +402,16 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	int NextPiece(string key) {
 		DataBase.MapData data = DataBase.GetInstance.mapData[key];
-		int pieceCount = data.width * data.height / (data.size * data.size);
-		for (int i = 1; i <= pieceCount; i++) {
+		for (int i = 1; i <= PieceCount(data); i++) {
 			if (!data.completeDivision.Contains(i) && !PlayerPrefs.HasKey(key + "_" + i)) {
 				return i;
 			}
 		}
 		return 0;
+	}
+
+	int PieceCount(DataBase.MapData data) {
+		return data.width * data.height / (data.size * data.size);
 	}
 
 	string SaveKey() {
@@ -523,8 +534,7 @@ public class GameManager : MonoBehaviour {
 		selectTileObj.SetActive(x >= 0);
 		if (x >= 0) {
 			lineSetting.SelectTextColorChange(x, y, true);
-			selectTileObj.transform.localPosition = new Vector3((x + 0.5f) / width - 0.5f, (y + 0.5f) / height - 0.5f, -3);
-			selectTileObj.transform.localScale = new Vector3(1f / width, 1f / height, 1);
+			CellPlace(selectTileObj.transform, x, y, -3);
 		}
 	}
 
@@ -569,7 +579,7 @@ public class GameManager : MonoBehaviour {
 
 	// One cell on, kept on the board; with the scroll pad's drag on, a held button marks it too.
 	void PadStep(DIRECTION dir) {
-		if (gameEnd || lineSetting.xTextObjSet == null) {
+		if (!BoardReady()) {
 			return;
 		}
 		padX = Mathf.Clamp(padX + (dir == DIRECTION.RIGHT ? 1 : dir == DIRECTION.LEFT ? -1 : 0), 0, width - 1);
@@ -582,7 +592,7 @@ public class GameManager : MonoBehaviour {
 
 	// Starts a stroke on the pad's cursor cell.
 	public void UsePadDrag() {
-		if (gameEnd || lineSetting.xTextObjSet == null) {
+		if (!BoardReady()) {
 			return;
 		}
 		StrokeStart(padX, padY);
@@ -623,7 +633,7 @@ public class GameManager : MonoBehaviour {
 	// The pen button starts a stroke on the cell under the pen's tip.
 	public void UsePenDrag() {
 		int x, y;
-		if (gameEnd || lineSetting.xTextObjSet == null || !BoardCell(penMove.penObj.transform.position, out x, out y)) {
+		if (!BoardReady() || !BoardCell(penMove.penObj.transform.position, out x, out y)) {
 			return;
 		}
 		StrokeStart(x, y);
