@@ -28,12 +28,12 @@ namespace Host {
             ls.xTextSet = World("XTextSet", World("XTextBar", parent.transform, 2.3f, 4.74f).transform, 0, 0);
             ls.yTextSet = World("YTextSet", World("YTextBar", parent.transform, -0.14f, 2.3f).transform, 0, 0);
 
-            ls.line = WorldPrefab(prefabs, "Line", typeof(SpriteRenderer));
-            ls.xTextObj = WorldPrefab(prefabs, "ColumnClue", typeof(TextMesh));
-            WorldPrefab(ls.xTextObj, "ClueBg", typeof(SpriteRenderer));
-            ls.yTextObj = WorldPrefab(prefabs, "RowClue", typeof(TextMesh));
-            WorldPrefab(ls.yTextObj, "ClueBg", typeof(SpriteRenderer));
-            ls.textLineObj = WorldPrefab(prefabs, "Divider", typeof(SpriteRenderer));
+            ls.line = World("Line", prefabs.transform, 0, 0, typeof(SpriteRenderer));
+            ls.xTextObj = World("ColumnClue", prefabs.transform, 0, 0, typeof(TextMesh));
+            World("ClueBg", ls.xTextObj.transform, 0, 0, typeof(SpriteRenderer));
+            ls.yTextObj = World("RowClue", prefabs.transform, 0, 0, typeof(TextMesh));
+            World("ClueBg", ls.yTextObj.transform, 0, 0, typeof(SpriteRenderer));
+            ls.textLineObj = World("Divider", prefabs.transform, 0, 0, typeof(SpriteRenderer));
             ls.numSpr = Placeholders.Sprites("num", 7);
             Build.Set(ls, "answerTextColor", new Color(0.6f, 0.6f, 0.6f));
             Build.Set(ls, "normalTextColor1", Color.black);
@@ -42,11 +42,11 @@ namespace Host {
             ls.midLineColor = new Color(0.5f, 0.5f, 0.5f);
             ls.endLineColor = Color.black;
 
-            gm.tileObj = WorldPrefab(prefabs, "Tile", typeof(SpriteRenderer));
+            gm.tileObj = World("Tile", prefabs.transform, 0, 0, typeof(SpriteRenderer));
             gm.emptyTileSpr = Placeholders.Sprite("empty");
             gm.fillTileSpr = Placeholders.Sprite("filled");
             gm.xTileSpr = Placeholders.Sprite("X");
-            GameObject lostHeart = WorldPrefab(prefabs, "LostHeart", typeof(SpriteRenderer), typeof(LostHeartAni));
+            GameObject lostHeart = World("LostHeart", prefabs.transform, 0, 0, typeof(SpriteRenderer), typeof(LostHeartAni));
             LostHeartAni heartAni = lostHeart.GetComponent<LostHeartAni>();
             heartAni.myImg = lostHeart.GetComponent<SpriteRenderer>();
             heartAni.mysprSet = Placeholders.Sprites("lostHeart", 3);
@@ -93,18 +93,12 @@ namespace Host {
             Filler.Fill(canvas, gm.gameObject, ls.gameObject);
         }
 
-        // An object in world space (no RectTransform), at a local position under its parent.
-        static GameObject World(string name, Transform parent, float x, float y) {
-            GameObject go = new GameObject(name);
+        // An object in world space (no RectTransform), at a local position under its parent; under
+        // the inactive holder, a prefab.
+        static GameObject World(string name, Transform parent, float x, float y, params Type[] types) {
+            GameObject go = new GameObject(name, types);
             if (parent != null) go.transform.SetParent(parent, false);
             go.transform.localPosition = new Vector3(x, y, 0);
-            return go;
-        }
-
-        // A world-space prefab: an active object under the inactive holder.
-        static GameObject WorldPrefab(GameObject holder, string name, params Type[] types) {
-            GameObject go = new GameObject(name, types);
-            go.transform.SetParent(holder.transform, false);
             return go;
         }
     }
