@@ -158,38 +158,11 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// The rewarded-video singleton. GPGSMng never loads one, so it asks only IsLoaded and Show.
+    /// A rewarded video. GPGSMng never creates one, so it asks only IsLoaded and Show.
     /// </summary>
     public class RewardBasedVideoAd
     {
-        static RewardBasedVideoAd instance;
         bool loaded;
-
-        RewardBasedVideoAd()
-        {
-        }
-
-        static RewardBasedVideoAd()
-        {
-            UnityEngine.Engine.onReset += () => { instance = null; };
-        }
-
-        public static RewardBasedVideoAd Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new RewardBasedVideoAd();
-                }
-                return instance;
-            }
-        }
-
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            AdNetwork.Load(() => { loaded = true; });
-        }
 
         public bool IsLoaded()
         {
@@ -212,17 +185,6 @@ namespace GoogleMobileAds.Api
     /// </summary>
     public class NativeExpressAdView
     {
-        readonly string adUnitId;
-        readonly AdSize size;
-        readonly AdPosition position;
-
-        public NativeExpressAdView(string adUnitId, AdSize adSize, AdPosition position)
-        {
-            this.adUnitId = adUnitId;
-            size = adSize;
-            this.position = position;
-        }
-
         public void Show()
         {
             AdNetwork.Print("native shown");
