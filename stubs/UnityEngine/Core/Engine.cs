@@ -30,7 +30,6 @@ namespace UnityEngine {
         // --- hierarchy ---
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
-        internal static void ReplaceRoot(GameObject go) { }
         internal static int RootIndex(GameObject go) { return roots.IndexOf(go); }
 
         public static IEnumerable<GameObject> AllGameObjects() {
@@ -125,8 +124,8 @@ namespace UnityEngine {
         }
 
         // --- coroutines ---
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {
-            Coroutine co = new Coroutine(owner, routine, methodName);
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
+            Coroutine co = new Coroutine(owner, routine);
             coroutines.Add(co);
             Step(co);
             return co;
@@ -156,9 +155,8 @@ namespace UnityEngine {
             co.waitFor = null;
             co.endOfFrame = -1;
             if (y is WaitForSeconds) co.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
-            else if (y is WaitForSecondsRealtime) co.waitUntil = Time.time + ((WaitForSecondsRealtime)y).seconds;
             else if (y is WaitForEndOfFrame) co.endOfFrame = inEndOfFrame ? Time.frameCount + 1 : Time.frameCount;
-            else if (y is IEnumerator) co.waitFor = StartCoroutine(co.owner, (IEnumerator)y, null);
+            else if (y is IEnumerator) co.waitFor = StartCoroutine(co.owner, (IEnumerator)y);
             else co.waitFor = y;
             co.stepFrame = Time.frameCount;
         }
@@ -193,7 +191,7 @@ namespace UnityEngine {
                     mb.startPending = false;
                     mb.started = true;
                     object r = Call(mb, "Start");
-                    if (r is IEnumerator && mb.gameObject.activeInHierarchy) StartCoroutine(mb, (IEnumerator)r, null);
+                    if (r is IEnumerator && mb.gameObject.activeInHierarchy) StartCoroutine(mb, (IEnumerator)r);
                 }
             }
             foreach (MonoBehaviour mb in ActiveObjects<MonoBehaviour>().ToList()) {
@@ -322,10 +320,6 @@ namespace UnityEngine {
     public static class Time {
         public static float time { get; internal set; }
         public static float deltaTime { get { return Engine.FrameTime; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float unscaledTime { get { return time; } }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
     }
 
@@ -333,23 +327,18 @@ namespace UnityEngine {
     public sealed class Coroutine : YieldInstruction {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly string methodName;
         internal bool done;
         internal float waitUntil;
         internal object waitFor;
         internal int endOfFrame = -1;
         internal int stepFrame;
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName) {
-            this.owner = owner; this.routine = routine; this.methodName = methodName;
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
+            this.owner = owner; this.routine = routine;
         }
     }
     public sealed class WaitForSeconds : YieldInstruction {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public sealed class WaitForSecondsRealtime : YieldInstruction {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction {
@@ -359,11 +348,6 @@ namespace UnityEngine {
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     public class AsyncOperation : YieldInstruction {
@@ -377,24 +361,15 @@ namespace UnityEngine {
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }
 
 namespace UnityEngine.SceneManagement {
-    public enum LoadSceneMode { Single, Additive }
     public struct Scene {
         public string name { get; internal set; }
     }
     public static class SceneManager {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.LoadSceneAsync(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.LoadSceneAsync(sceneName); }
         public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
     }
 }

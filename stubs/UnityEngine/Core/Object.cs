@@ -14,7 +14,6 @@ namespace UnityEngine {
         private readonly int instanceId = nextId++;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
         public override int GetHashCode() { return instanceId; }
@@ -28,40 +27,15 @@ namespace UnityEngine {
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) {
-            return Cloner.Clone(original, parent, instantiateInWorldSpace);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-            return Instantiate(original, position, rotation, null);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
-            Object o = Cloner.Clone(original, parent, false);
-            Transform t = o is GameObject ? ((GameObject)o).transform : o is Component ? ((Component)o).transform : null;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object {
-            return (T)Instantiate((Object)original, parent, worldSpace);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) {
             if (obj == null) return;
             Engine.QueueDestroy(obj, Time.time + t);
-        }
-        public static void DestroyImmediate(Object obj) {
-            if (obj == null) return;
-            Engine.DestroyNow(obj);
         }
         public static void DontDestroyOnLoad(Object target) {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -79,9 +53,6 @@ namespace UnityEngine {
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static T[] FindObjectsOfType<T>() where T : Object {
-            return Engine.ActiveObjects<T>().ToArray();
-        }
     }
 
     public sealed class GameObject : Object {
@@ -161,9 +132,6 @@ namespace UnityEngine {
                 parent.children[i] = t;
                 t.parentT = parent;
             }
-            else {
-                Engine.ReplaceRoot(this);
-            }
             foreach (Transform child in old.children) child.parentT = t;
             t.children.AddRange(old.children);
             old.children.Clear();
@@ -193,13 +161,6 @@ namespace UnityEngine {
             list.AddRange(go.components.OfType<T>());
             foreach (Transform child in go.transform.children) CollectInChildren(child.gameObject, includeInactive, list);
         }
-        public T GetComponentInParent<T>() {
-            for (Transform t = m_Transform; t != null; t = t.parent) {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
     }
 
     public class Component : Object {
@@ -216,7 +177,6 @@ namespace UnityEngine {
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component {
@@ -241,22 +201,11 @@ namespace UnityEngine {
                 Engine.Error("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Engine.StartCoroutine(this, routine, null);
-        }
-        public Coroutine StartCoroutine(string methodName) {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            IEnumerator routine = (IEnumerator)m.Invoke(this, null);
-            if (!gameObject.activeInHierarchy) {
-                Engine.Error("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
-                return null;
-            }
-            return Engine.StartCoroutine(this, routine, methodName);
+            return Engine.StartCoroutine(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     // Copies a hierarchy as Instantiate does: serialized fields copied, references into the
@@ -264,14 +213,9 @@ namespace UnityEngine {
     static class Cloner {
         static readonly BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        public static Object Clone(Object original, Transform parent, bool worldSpace) {
+        public static Object Clone(Object original, Transform parent) {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo == null) {
-                Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject srcGo = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject clone = CloneTree(srcGo, map);
             clone.name = srcGo.name + "(Clone)";
@@ -280,13 +224,7 @@ namespace UnityEngine {
             }
             Transform t = clone.transform, src = srcGo.transform;
             if (parent != null) {
-                if (worldSpace) {
-                    t.localPosition = src.position; t.localRotation = src.rotation; t.localScale = src.lossyScale;
-                    t.SetParent(parent, true);
-                }
-                else {
-                    t.SetParent(parent, false);
-                }
+                t.SetParent(parent, false);
             }
             else {
                 Engine.AddRoot(clone);

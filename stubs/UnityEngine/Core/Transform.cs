@@ -29,16 +29,11 @@ namespace UnityEngine {
             return null;
         }
         public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : Engine.RootIndex(gameObject); }
+
         public void SetSiblingIndex(int index) {
             if (parentT == null) return;
             parentT.children.Remove(this);
             parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
-        }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public bool IsChildOf(Transform t) {
-            for (Transform p = this; p != null; p = p.parentT) if (p == t) return true;
-            return false;
         }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -78,9 +73,6 @@ namespace UnityEngine {
         public Vector3 lossyScale {
             get { return parentT != null ? Vector3.Scale(parentT.lossyScale, m_LocalScale) : m_LocalScale; }
         }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p) {
             Vector3 local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
@@ -91,7 +83,6 @@ namespace UnityEngine {
             Vector3 v = Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
-        public void Translate(Vector3 v) { position = position + v; }
     }
 
     // UI is an overlay canvas: position is in screen pixels, anchoredPosition is the local x,y.
@@ -112,16 +103,11 @@ namespace UnityEngine {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
         public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size) {
-            m_SizeDelta = axis == Axis.Horizontal ? new Vector2(size, m_SizeDelta.y) : new Vector2(m_SizeDelta.x, size);
-        }
-        public enum Axis { Horizontal, Vertical }
 
         // The rectangle on screen, for raycasts.
         public Rect ScreenRect() {
