@@ -37,10 +37,8 @@ namespace DG.Tweening {
 namespace DG.Tweening.Plugins.Core.PathCore {
     /// <summary>
     /// EndingEvent.cs names this namespace in a using directive but uses nothing from it (the game
-    /// has no path tweens), so the namespace only holds the kinds of path DOTween knows.
+    /// has no path tweens), so the namespace holds only this empty type, which makes it exist.
     /// </summary>
     public enum PathKind {
-        Linear,
-        CatmullRom
     }
 }

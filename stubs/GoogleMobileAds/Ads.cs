@@ -8,22 +8,16 @@ namespace GoogleMobileAds.Api
 {
     public enum AdPosition
     {
-        Top,
         Bottom
     }
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
+        public static readonly AdSize Banner = new AdSize();
 
-        public AdSize(int width, int height)
+        AdSize()
         {
-            Width = width;
-            Height = height;
         }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
     }
 
     public class AdRequest
@@ -67,18 +61,11 @@ namespace GoogleMobileAds.Api
     /// </summary>
     public class BannerView
     {
-        readonly string adUnitId;
-        readonly AdSize size;
-        readonly AdPosition position;
-
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            this.adUnitId = adUnitId;
-            size = adSize;
-            this.position = position;
         }
 
         public void LoadAd(AdRequest request)
@@ -110,7 +97,6 @@ namespace GoogleMobileAds.Api
     /// </summary>
     public class InterstitialAd
     {
-        readonly string adUnitId;
         bool loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -119,7 +105,6 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId)
         {
-            this.adUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request)

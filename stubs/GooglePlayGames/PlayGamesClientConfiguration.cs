@@ -38,11 +38,10 @@ namespace GooglePlayGames.BasicApi
     }
 
     /// <summary>
-    /// Where a saved game is read from. The stand-in has one copy, so both read the same file.
+    /// Where a saved game is read from. The stand-in has one copy, the file.
     /// </summary>
     public enum DataSource
     {
-        ReadCacheOrNetwork,
-        ReadNetworkOnly
+        ReadCacheOrNetwork
     }
 }

@@ -23,8 +23,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         bool IsOpen { get; }
         string Filename { get; }
-        string Description { get; }
-        TimeSpan TotalTimePlayed { get; }
     }
 
     public interface ISavedGameClient
@@ -41,49 +39,26 @@ namespace GooglePlayGames.BasicApi.SavedGame
     }
 
     /// <summary>
-    /// The changes CommitUpdate makes to a saved game's metadata.
+    /// The changes CommitUpdate makes to a saved game's metadata. Nothing reads a saved game's
+    /// description or played time, so the stand-in keeps neither.
     /// </summary>
     public struct SavedGameMetadataUpdate
     {
-        readonly string description;
-        readonly TimeSpan? playedTime;
-
-        SavedGameMetadataUpdate(Builder builder)
-        {
-            description = builder.description;
-            playedTime = builder.playedTime;
-        }
-
-        public string UpdatedDescription
-        {
-            get { return description; }
-        }
-
-        public TimeSpan? UpdatedPlayedTime
-        {
-            get { return playedTime; }
-        }
-
         public struct Builder
         {
-            internal string description;
-            internal TimeSpan? playedTime;
-
             public Builder WithUpdatedDescription(string description)
             {
-                this.description = description;
                 return this;
             }
 
             public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime)
             {
-                playedTime = newPlayedTime;
                 return this;
             }
 
             public SavedGameMetadataUpdate Build()
             {
-                return new SavedGameMetadataUpdate(this);
+                return new SavedGameMetadataUpdate();
             }
         }
     }
@@ -92,14 +67,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         public bool IsOpen { get; internal set; }
         public string Filename { get; internal set; }
-        public string Description { get; internal set; }
-        public TimeSpan TotalTimePlayed { get; internal set; }
     }
 
     /// <summary>
     /// Saved games as files: `persistentDataPath/cloud/FILENAME` holds exactly the bytes last
     /// committed. A game never committed reads as empty data. Answers come on a later frame.
-    /// Description and played time live only as long as this client.
     /// </summary>
     class SavedGameClient : ISavedGameClient
     {
@@ -107,8 +79,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         static readonly Regex validFilename = new Regex(@"^[a-zA-Z0-9\-._~]{1,100}$");
 
         readonly PlayGamesPlatform platform;
-        readonly System.Collections.Generic.Dictionary<string, SavedGameMetadata> known =
-            new System.Collections.Generic.Dictionary<string, SavedGameMetadata>();
 
         internal SavedGameClient(PlayGamesPlatform platform)
         {
@@ -147,14 +117,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 SavedGameMetadata game = null;
                 if (status == SavedGameRequestStatus.Success)
                 {
-                    SavedGameMetadata last;
-                    known.TryGetValue(filename, out last);
                     game = new SavedGameMetadata
                     {
                         IsOpen = true,
-                        Filename = filename,
-                        Description = last != null ? last.Description : string.Empty,
-                        TotalTimePlayed = last != null ? last.TotalTimePlayed : TimeSpan.Zero
+                        Filename = filename
                     };
                 }
                 completedCallback(status, game);
@@ -211,11 +177,8 @@ namespace GooglePlayGames.BasicApi.SavedGame
                         written = new SavedGameMetadata
                         {
                             IsOpen = false,
-                            Filename = metadata.Filename,
-                            Description = updateForMetadata.UpdatedDescription ?? metadata.Description,
-                            TotalTimePlayed = updateForMetadata.UpdatedPlayedTime ?? metadata.TotalTimePlayed
+                            Filename = metadata.Filename
                         };
-                        known[metadata.Filename] = written;
                     }
                     catch (IOException)
                     {

@@ -8,9 +8,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
@@ -19,11 +17,12 @@ namespace UnityEngine.Purchasing
         Pending
     }
 
+    /// <summary>
+    /// Why a purchase failed, as IStoreListener.OnPurchaseFailed hears it. The game starts no
+    /// purchase through the store, so the stand-in never reports one and names no reason.
+    /// </summary>
     public enum PurchaseFailureReason
     {
-        ExistingPurchasePending,
-        ProductUnavailable,
-        UserCancelled
     }
 
     public enum InitializationFailureReason
@@ -34,7 +33,7 @@ namespace UnityEngine.Purchasing
     /// <summary>
     /// Store-specific ids of a product: `{ id, storeName }` pairs in a collection initializer.
     /// </summary>
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    public class IDs : IEnumerable
     {
         // store name -> id in that store
         readonly Dictionary<string, string> ids = new Dictionary<string, string>();
@@ -53,65 +52,33 @@ namespace UnityEngine.Purchasing
             return ids.TryGetValue(store, out id) ? id : fallback;
         }
 
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-        {
-            return ids.GetEnumerator();
-        }
-
+        // A collection initializer needs the type to be enumerable.
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return GetEnumerator();
+            return ids.GetEnumerator();
         }
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition, bool availableToPurchase)
+        internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            this.availableToPurchase = availableToPurchase;
         }
 
         public ProductDefinition definition { get; private set; }
-        public bool availableToPurchase { get; private set; }
-        public bool hasReceipt { get; internal set; }
-    }
-
-    public class ProductCollection
-    {
-        readonly List<Product> products;
-
-        internal ProductCollection(List<Product> products)
-        {
-            this.products = products;
-        }
-
-        public Product[] all
-        {
-            get { return products.ToArray(); }
-        }
-
-        /// <summary>
-        /// The product with this (general) id, or null.
-        /// </summary>
-        public Product WithID(string id)
-        {
-            return products.Find(p => p.definition.id == id);
-        }
     }
 
     public class PurchaseEventArgs
@@ -132,11 +99,12 @@ namespace UnityEngine.Purchasing
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
     }
 
+    /// <summary>
+    /// The store connection OnInitialized hands over. The game only keeps it, to know the store
+    /// is ready, so it has no members here.
+    /// </summary>
     public interface IStoreController
     {
-        ProductCollection products { get; }
-        void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IStoreExtension
@@ -201,7 +169,7 @@ namespace UnityEngine.Purchasing
             string store = Application.platform == RuntimePlatform.IPhonePlayer ? "AppleAppStore" : "GooglePlay";
             string storeId = storeIDs == null ? id : storeIDs.IdFor(store, id);
             products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, storeId, type));
+            products.Add(new ProductDefinition(id, storeId));
             return this;
         }
     }

@@ -7,9 +7,8 @@ using UnityEngine.Purchasing;
 namespace Stores
 {
     /// <summary>
-    /// The store Unity IAP talks to. It answers unpaid: a purchase the game starts fails as
-    /// cancelled, a restore finds nothing. Only a test's CompletePurchase buys something.
-    /// Every answer comes on a later frame.
+    /// The store Unity IAP talks to. It answers unpaid: a restore finds nothing, and only a
+    /// test's CompletePurchase buys something. Every answer comes on a later frame.
     /// </summary>
     public static class StandInStore
     {
@@ -23,7 +22,7 @@ namespace Stores
             List<Product> products = new List<Product>();
             foreach (ProductDefinition d in definitions)
             {
-                products.Add(new Product(d, true));
+                products.Add(new Product(d));
             }
             Engine.Later(() =>
             {
@@ -34,13 +33,13 @@ namespace Stores
                     storeListener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
                     return;
                 }
-                controller = new Controller(new ProductCollection(products));
+                controller = new Controller(products);
                 storeListener.OnInitialized(controller, new Extensions());
                 string[] again = pending.ToArray();
                 pending.Clear();
                 foreach (string id in again)
                 {
-                    Product p = controller.products.WithID(id);
+                    Product p = controller.WithID(id);
                     if (p != null)
                     {
                         Deliver(p);
@@ -60,7 +59,7 @@ namespace Stores
             {
                 throw new InvalidOperationException("StandInStore.CompletePurchase: the store has not initialized");
             }
-            Product product = controller.products.WithID(productId);
+            Product product = controller.WithID(productId);
             if (product == null)
             {
                 throw new ArgumentException("StandInStore.CompletePurchase: no product '" + productId + "'");
@@ -77,7 +76,6 @@ namespace Stores
 
         static void Deliver(Product product)
         {
-            product.hasReceipt = true;
             if (listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending)
             {
                 pending.Add(product.definition.id);
@@ -86,56 +84,19 @@ namespace Stores
 
         class Controller : IStoreController
         {
-            readonly ProductCollection productCollection;
-            bool purchasing;
+            readonly List<Product> products;
 
-            internal Controller(ProductCollection products)
+            internal Controller(List<Product> products)
             {
-                productCollection = products;
+                this.products = products;
             }
 
-            public ProductCollection products
+            /// <summary>
+            /// The product with this (general) id, or null.
+            /// </summary>
+            internal Product WithID(string id)
             {
-                get { return productCollection; }
-            }
-
-            public void InitiatePurchase(string productId)
-            {
-                Product product = productCollection.WithID(productId);
-                if (product == null)
-                {
-                    // Unknown to the store: reported with a product that cannot be bought.
-                    product = new Product(new ProductDefinition(productId, productId, ProductType.Consumable), false);
-                }
-                InitiatePurchase(product);
-            }
-
-            public void InitiatePurchase(Product product)
-            {
-                PurchaseFailureReason reason;
-                if (product == null || !product.availableToPurchase)
-                {
-                    reason = PurchaseFailureReason.ProductUnavailable;
-                }
-                else if (purchasing)
-                {
-                    reason = PurchaseFailureReason.ExistingPurchasePending;
-                }
-                else
-                {
-                    // The store's payment sheet opens; the person closes it without paying.
-                    purchasing = true;
-                    reason = PurchaseFailureReason.UserCancelled;
-                }
-                bool started = reason == PurchaseFailureReason.UserCancelled;
-                Engine.Later(() =>
-                {
-                    if (started)
-                    {
-                        purchasing = false;
-                    }
-                    listener.OnPurchaseFailed(product, reason);
-                });
+                return products.Find(p => p.definition.id == id);
             }
         }
 

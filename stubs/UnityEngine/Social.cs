@@ -57,14 +57,10 @@ namespace UnityEngine.SocialPlatforms
         void ShowAchievementsUI();
     }
 
-    public interface IUserProfile
+    public interface ILocalUser
     {
         string userName { get; }
         Texture2D image { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
-    {
         bool authenticated { get; }
         void Authenticate(Action<bool, string> callback);
     }
