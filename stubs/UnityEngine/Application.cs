@@ -4,8 +4,7 @@ using System;
 
 namespace UnityEngine {
     public enum RuntimePlatform {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8,
-        Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        OSXEditor = 0, OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11
     }
 
     public enum SystemLanguage {
@@ -18,7 +17,7 @@ namespace UnityEngine {
         Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application {
         static Application() {
@@ -33,9 +32,6 @@ namespace UnityEngine {
         public static string persistentDataPath { get; set; } = "save";
 
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 
         // Every URL opened, in order.
         public static readonly System.Collections.Generic.List<string> openedUrls = new System.Collections.Generic.List<string>();

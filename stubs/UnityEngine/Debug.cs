@@ -11,17 +11,9 @@ namespace UnityEngine {
         }
 
         public static void Log(object message) { Console.Out.WriteLine("log: " + Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(CultureInfo.InvariantCulture, format, args)); }
 
         public static void LogWarning(object message) { Console.Out.WriteLine("warning: " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(CultureInfo.InvariantCulture, format, args)); }
 
         public static void LogError(object message) { Engine.Error(Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(CultureInfo.InvariantCulture, format, args)); }
-
-        public static void LogException(Exception exception) { Engine.Exception(exception, "LogException"); }
     }
 }

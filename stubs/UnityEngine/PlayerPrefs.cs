@@ -76,7 +76,6 @@ namespace UnityEngine {
         }
 
         public static void SetInt(string key, int value) { Ensure(); values[key] = value; }
-        public static void SetFloat(string key, float value) { Ensure(); values[key] = value; }
         public static void SetString(string key, string value) { Ensure(); values[key] = value ?? ""; }
 
         // A key of another type reads as the default, as in Unity.
@@ -85,12 +84,6 @@ namespace UnityEngine {
             Ensure();
             object v;
             return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-        }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) {
-            Ensure();
-            object v;
-            return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
         }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) {
@@ -103,11 +96,7 @@ namespace UnityEngine {
         public static void DeleteKey(string key) { Ensure(); values.Remove(key); }
         public static void DeleteAll() { Ensure(); values.Clear(); }
 
-        // For the host's `prefs`: every key with its value (int, float or string), sorted by key.
-        public static List<KeyValuePair<string, object>> Entries() {
-            Ensure();
-            return values.OrderBy(p => p.Key, StringComparer.Ordinal).ToList();
-        }
+        // For the host's `prefs`: every key, sorted.
         public static List<string> Keys() {
             Ensure();
             return values.Keys.OrderBy(k => k, StringComparer.Ordinal).ToList();

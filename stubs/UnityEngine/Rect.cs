@@ -8,17 +8,10 @@ namespace UnityEngine {
         public Rect(float x, float y, float width, float height) { m_X = x; m_Y = y; m_Width = width; m_Height = height; }
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-        public static Rect zero { get { return new Rect(0, 0, 0, 0); } }
-
         public float x { get { return m_X; } set { m_X = value; } }
         public float y { get { return m_Y; } set { m_Y = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
-        public Vector2 position { get { return new Vector2(m_X, m_Y); } set { m_X = value.x; m_Y = value.y; } }
-        public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
-        public Vector2 center { get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); } }
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
         public float xMin { get { return m_X; } }
         public float yMin { get { return m_Y; } }
         public float xMax { get { return m_X + m_Width; } }
@@ -26,10 +19,6 @@ namespace UnityEngine {
 
         public bool Contains(Vector2 point) {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-        public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-        public bool Overlaps(Rect other) {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect a, Rect b) {

@@ -15,9 +15,6 @@ namespace UnityEngine {
         // The folder assets come from; the host may point it elsewhere.
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
         public static Object Load(string path, Type systemTypeInstance) {
             if (path == null) return null;
             if (systemTypeInstance == typeof(Object)) {
@@ -64,12 +61,6 @@ namespace UnityEngine {
             // The file's first row is the top; Unity's row 0 is the bottom.
             for (int y = 0; y < h; y++) Buffer.BlockCopy(image.Data, (h - 1 - y) * row, flipped, y * row, row);
             return new Texture2D(w, h, flipped);
-        }
-
-        public static void UnloadAsset(Object assetToUnload) {
-            List<string> keys = new List<string>();
-            foreach (KeyValuePair<string, Object> kv in loaded) if (ReferenceEquals(kv.Value, assetToUnload)) keys.Add(kv.Key);
-            foreach (string k in keys) loaded.Remove(k);
         }
     }
 }

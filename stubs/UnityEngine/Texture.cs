@@ -4,7 +4,7 @@ using System;
 using System.Text;
 
 namespace UnityEngine {
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum FilterMode { Point = 0, Bilinear = 1 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public class Texture : Object {
@@ -16,7 +16,6 @@ namespace UnityEngine {
 
     public class Texture2D : Texture {
         byte[] pixels;
-        int version, appliedVersion;
 
         public Texture2D(int width, int height) {
             if (width <= 0 || height <= 0) throw new ArgumentException("Texture has out of range width / height");
@@ -33,9 +32,6 @@ namespace UnityEngine {
             pixels = rgba;
             name = "";
         }
-
-        // True while SetPixel changes wait for Apply (the GPU copy is stale).
-        public bool hasPendingChanges { get { return version != appliedVersion; } }
 
         int Wrap(int v, int size) {
             switch (wrapMode) {
@@ -66,44 +62,21 @@ namespace UnityEngine {
             Color32 c = color;
             int i = (y * width + x) * 4;
             pixels[i] = c.r; pixels[i + 1] = c.g; pixels[i + 2] = c.b; pixels[i + 3] = c.a;
-            version++;
         }
 
-        public Color[] GetPixels() { return GetPixels(0, 0, width, height); }
-        // A block, row by row from the bottom.
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) {
-            if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > width || y + blockHeight > height)
-                throw new ArgumentException("Texture rectangle is out of bounds");
-            Color[] result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = GetPixel32(x + i, y + j);
-            return result;
-        }
-
-        public void SetPixels(Color[] colors) {
-            if (colors == null || colors.Length != width * height) throw new ArgumentException("Array size must be at least width*height");
-            for (int j = 0; j < height; j++)
-                for (int i = 0; i < width; i++)
-                    SetPixel(i, j, colors[j * width + i]);
-        }
-
-        // Uploads the pixel changes; here the CPU copy is the only copy, so this marks them applied.
-        public void Apply() { appliedVersion = version; }
-        public void Apply(bool updateMipmaps) { Apply(); }
+        // Uploads the pixel changes; here the CPU copy is the only copy, so there is nothing to do.
+        public void Apply() { }
     }
 
     public class Sprite : Object {
         Texture2D m_Texture;
         Rect m_Rect;
-        Vector2 m_PivotNormalized;
+        Vector2 m_Pivot;
         float m_PixelsPerUnit = 100f;
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public Rect textureRect { get { return m_Rect; } }
-        // In pixels from the rect's bottom-left corner, as Unity reports it.
-        public Vector2 pivot { get { return new Vector2(m_PivotNormalized.x * m_Rect.width, m_PivotNormalized.y * m_Rect.height); } }
+        public Vector2 pivot { get { return m_Pivot; } }
         public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
@@ -121,7 +94,7 @@ namespace UnityEngine {
             Sprite s = new Sprite();
             s.m_Texture = texture;
             s.m_Rect = rect;
-            s.m_PivotNormalized = pivot;
+            s.m_Pivot = pivot;
             s.m_PixelsPerUnit = pixelsPerUnit;
             s.name = "";
             return s;
@@ -130,8 +103,6 @@ namespace UnityEngine {
 
     public class TextAsset : Object {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); name = ""; }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; name = ""; }
 
         public string text {
@@ -141,7 +112,5 @@ namespace UnityEngine {
                 return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
             }
         }
-        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-        public override string ToString() { return text; }
     }
 }

@@ -21,8 +21,6 @@ namespace UnityEngine.EventSystems {
         }
 
         public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         protected virtual void OnEnable() {
             if (s_Current == null || !s_Current.isActiveAndEnabled) s_Current = this;
@@ -38,14 +36,7 @@ namespace UnityEngine.EventSystems {
             for (int i = graphics.Count - 1; i >= 0; i--) {
                 Graphic g = graphics[i];
                 if (!g.Raycast(eventData.position)) continue;
-                raycastResults.Add(new RaycastResult {
-                    gameObject = g.gameObject,
-                    distance = 0f,
-                    index = raycastResults.Count,
-                    depth = i,
-                    screenPosition = eventData.position,
-                    worldPosition = new Vector3(eventData.position.x, eventData.position.y, g.transform.position.z)
-                });
+                raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.Graphic and MaskableGraphic, written for this project's host; not
-// Unity's code. UI is an overlay canvas: a RectTransform's position is in screen pixels.
+// Stand-in for UnityEngine.UI.Graphic, written for this project's host; not Unity's code.
+// UI is an overlay canvas: a RectTransform's position is in screen pixels.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
@@ -26,10 +26,5 @@ namespace UnityEngine.UI {
             }
             return true;
         }
-    }
-
-    public abstract class MaskableGraphic : Graphic {
-        [SerializeField] private bool m_Maskable = true;
-        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.UI {
         [SerializeField] private Color m_NormalColor;
         [SerializeField] private Color m_HighlightedColor;
         [SerializeField] private Color m_PressedColor;
-        [SerializeField] private Color m_SelectedColor;
         [SerializeField] private Color m_DisabledColor;
         [SerializeField] private float m_ColorMultiplier;
         [SerializeField] private float m_FadeDuration;
@@ -18,7 +17,6 @@ namespace UnityEngine.UI {
         public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
         public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
         public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
-        public Color selectedColor { get { return m_SelectedColor; } set { m_SelectedColor = value; } }
         public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
         public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
         public float fadeDuration { get { return m_FadeDuration; } set { m_FadeDuration = value; } }
@@ -29,7 +27,6 @@ namespace UnityEngine.UI {
                     m_NormalColor = new Color32(255, 255, 255, 255),
                     m_HighlightedColor = new Color32(245, 245, 245, 255),
                     m_PressedColor = new Color32(200, 200, 200, 255),
-                    m_SelectedColor = new Color32(245, 245, 245, 255),
                     m_DisabledColor = new Color32(200, 200, 200, 128),
                     m_ColorMultiplier = 1f,
                     m_FadeDuration = 0.1f
@@ -39,15 +36,11 @@ namespace UnityEngine.UI {
     }
 
     public class Selectable : UIBehaviour {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
@@ -56,40 +49,14 @@ namespace UnityEngine.UI {
         protected virtual void Awake() {
             if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
         }
-
-        // Interactable, and every CanvasGroup above allows interaction.
-        public virtual bool IsInteractable() {
-            if (!m_Interactable) return false;
-            for (Transform t = transform; t != null; t = t.parent) {
-                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>()) {
-                    if (!g.enabled) continue;
-                    if (!g.interactable) return false;
-                    if (g.ignoreParentGroups) return true;
-                }
-            }
-            return true;
-        }
     }
 
-    public class Button : Selectable, IPointerClickHandler {
+    public class Button : Selectable {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
-        // A tap: invokes onClick if the button is active, enabled and interactable.
-        public virtual void OnPointerClick(PointerEventData eventData) {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            Press();
-        }
-
-        // Returns whether the click went through.
-        public bool Press() {
-            if (!IsActive() || !IsInteractable()) return false;
-            m_OnClick.Invoke();
-            return true;
-        }
     }
 }
