@@ -133,6 +133,7 @@ namespace Host {
             UnityEngine.UI.Button b = go.GetComponent<UnityEngine.UI.Button>() ?? go.GetComponentInChildren<UnityEngine.UI.Button>();
             if (b == null) throw new Exception("no active button on " + spec);
             if (!b.interactable) throw new Exception(spec + " is not interactable");
+            if (b.transform.lossyScale.x == 0 || b.transform.lossyScale.y == 0) throw new Exception(spec + " is hidden at scale 0");
             b.onClick.Invoke();
         }
 

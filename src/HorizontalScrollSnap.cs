@@ -1,11 +1,13 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Paged horizontal view. The pages are the children of its content, each as wide as the view.
 /// The page is remembered per character, scene and level, and the view opens on it.
+/// A horizontal swipe turns one page, as the buttons do.
 /// </summary>
-public class HorizontalScrollSnap : MonoBehaviour
+public class HorizontalScrollSnap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
 {
     // Told the page number whenever the page changes.
     public delegate void ChangePosDelegate(int pageNum);
@@ -25,6 +27,10 @@ public class HorizontalScrollSnap : MonoBehaviour
         get { return mainMaxScrollNum; }
         set { mainMaxScrollNum = value; }
     }
+
+    // Swipes within this many world units either way turn no page.
+    public float eventStartNum = 0.2f;
+    private float touchStartXPos;
 
     // -1 until the view opens, so the first page always counts as a change.
     int curPage = -1;
@@ -95,6 +101,25 @@ public class HorizontalScrollSnap : MonoBehaviour
     {
         SetPage(isNext ? curPage + 1 : curPage - 1);
         isMoving = true;
+    }
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        touchStartXPos = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+    }
+
+    /// <summary>
+    /// Start minus end, so a swipe to the left is positive and turns one page on.
+    /// </summary>
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        float touchXDis = touchStartXPos - Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
+        if (Mathf.Abs(touchXDis) > eventStartNum)
+            NextOrBeforeBtnEvent(touchXDis > 0);
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 // The BigmapListScene scene's builder: a chapter's maps, one page each, with their indicators.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,12 +29,14 @@ namespace Host {
             GameObject lineH = Build.Prefab("BigMapLine_H", typeof(Image));
             GameObject lineW = Build.Prefab("BigMapLine_W", typeof(Image));
 
-            // The paged view: one page per map, as many as the longest chapter holds.
+            // The paged view: one page per map of the chapter that DataBase holds.
             GameObject view = Build.UI("MapScrollView", c, 0, 100, 1080, 1200);
             HorizontalScrollSnap snap = view.AddComponent<HorizontalScrollSnap>();
             Transform content = Build.UI("Content", view.transform, 0, 0, 1080, 1200).transform;
             Build.Set(snap, "content", content);
-            int pages = deerBig.Concat(wolfBig).Max(keys => keys.Length);
+            DataBase db = Singleton<DataBase>.GetInstance;
+            DataBase.BigMapData[] chapters = db.playChar == DataBase.CHARACTER.Deer ? db.deerBigMapData : db.wolfBigMapData;
+            int pages = chapters[(int)db.playLevel].mapKey.Length;
             BigmapStageSetting[] settings = new BigmapStageSetting[pages];
             for (int i = 0; i < pages; i++) {
                 GameObject page = Build.UI("MapPage" + i, content, 0, 0, 1080, 1200);

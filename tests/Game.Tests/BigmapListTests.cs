@@ -185,6 +185,20 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void ChapterFourHasItsFourMapsAndNextStopsOnTheLast() {
+            using (TestHost h = new TestHost()) {
+                h.Run("wait 1");
+                Open(h, DataBase.CHARACTER.Deer, 3);
+                for (int i = 0; i < 5; i++) h.Run("click NextButton", "wait 1");
+                Assert.Equal(3, PlayerPrefs.GetInt("Deer_BigmapList_3_ScrollView"));
+                Assert.Equal(-3 * 1080f, ((RectTransform)Build.Get(Object.FindObjectOfType<HorizontalScrollSnap>(), "content")).anchoredPosition.x);
+                Assert.Equal("1604", (string)Build.Get(Page(3), "key"));
+                Assert.Equal("lockImg lockImg lockImg lockForcusImg", Toggles());
+                Assert.Empty(Engine.errors);
+            }
+        }
+
+        [Fact]
         public void AWolfChapterShowsTheWolfsMapsAndReopensOnThePageLeft() {
             using (TestHost h = new TestHost()) {
                 h.Run("wait 1");

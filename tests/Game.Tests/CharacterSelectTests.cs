@@ -12,7 +12,7 @@ using Xunit;
 namespace Game.Tests {
     public class CharacterSelectTests {
         // A data folder as an earlier launch left it: ints in PlayerPrefs, and a cloud save.
-        static System.Action<string> Before(string cloud, params string[] intPrefs) {
+        internal static System.Action<string> Before(string cloud, params string[] intPrefs) {
             return dir => {
                 File.WriteAllText(Path.Combine(dir, PlayerPrefs.FileName), string.Concat(intPrefs.Select(p => "int\t" + p.Replace("=", "\t") + "\n")));
                 if (cloud == null) return;
@@ -113,6 +113,8 @@ namespace Game.Tests {
             using (TestHost h = new TestHost(null, Before(null, "FirstStart=2"))) {
                 h.Run("wait 3");
                 Assert.Equal(0, R("afterStoryBtnRect").localScale.x);
+                Assert.Contains("error: FinaleButton is hidden at scale 0", h.Run("click FinaleButton", "wait 2"));
+                Assert.Equal("CharacterSelectScene", SceneManager.GetActiveScene().name);
                 Assert.Contains("scene Tutorial", h.Run("click HowToButton", "wait 2"));
             }
             string[] wolfMaps = Scenes.wolfBig.SelectMany(k => k).Select(k => k + "=1").ToArray();
@@ -127,7 +129,7 @@ namespace Game.Tests {
 
         [Fact]
         public void TipPanelPlaysBothDemosAndClosesByButtonAndBackKey() {
-            using (TestHost h = new TestHost()) {
+            using (TestHost h = new TestHost(null, Before(null, "FirstStart=2"))) {
                 h.Run("wait 3", "click TipButton", "wait 0.6");
                 TipPanel tip = Object.FindObjectOfType<TipPanel>();
                 Assert.Equal(1, tip.transform.localScale.x);
@@ -161,7 +163,7 @@ namespace Game.Tests {
 
         [Fact]
         public void FirstLaunchTakesThePhoneLanguageAndThePanelChangesIt() {
-            using (TestHost h = new TestHost("Japanese")) {
+            using (TestHost h = new TestHost("Japanese", Before(null, "FirstStart=2"))) {
                 h.Run("wait 3");
                 Assert.Equal(5, PlayerPrefs.GetInt("Language"));
                 h.Run("click LanguageButton", "wait 0.5");
@@ -225,7 +227,7 @@ namespace Game.Tests {
 
         [Fact]
         public void AchievementsShowWhatWasReportedAndSignInAnswersNamePictureAndSignOut() {
-            using (TestHost h = new TestHost()) {
+            using (TestHost h = new TestHost(null, Before(null, "FirstStart=2"))) {
                 h.Run("wait 3");
                 GPGSMng gpgs = Singleton<GPGSMng>.GetInstance;
                 gpgs.PostAchievement("CgkI_first");

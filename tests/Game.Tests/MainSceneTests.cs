@@ -103,6 +103,19 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void ASwipeTurnsOnePageWithinTheReachedLevelAndAShortOneNone() {
+            using (TestHost h = OpenMain("Deer", "1301", "DeerLevel_1")) {
+                h.Run("drag DeerIllustView 600 900", "drag DeerIllustView 580 900", "up DeerIllustView", "wait 2");
+                Assert.Equal(0, PageX("Deer"));
+                for (int i = 0; i < 2; i++) h.Run("drag DeerIllustView 800 900", "drag DeerIllustView 400 900", "up DeerIllustView", "wait 2");
+                Assert.Equal(-800, PageX("Deer"));
+                h.Run("drag DeerIllustView 400 900", "drag DeerIllustView 800 900", "up DeerIllustView", "wait 2");
+                Assert.Equal(0, PageX("Deer"));
+                Assert.Empty(Engine.errors);
+            }
+        }
+
+        [Fact]
         public void FirstArrivalAtALevelGivesItsIllustrationThenMovesTheViewOnToIt() {
             using (TestHost h = OpenMain("Deer", "1301")) {
                 Assert.True(Obj("GetNewIllustPanel").activeSelf);

@@ -40,7 +40,7 @@ namespace Game.Tests {
 
         [Fact]
         public void PopupMarksByDragPagesItsStagesInTheLanguageAndStartsTheGame() {
-            using (TestHost h = new TestHost("Korean")) {
+            using (TestHost h = new TestHost("Korean", CharacterSelectTests.Before(null, "FirstStart=2"))) {
                 Assert.Contains("scene Tutorial", h.Run("wait 3", "click HowToButton", "wait 3"));
                 FirstTutorialPopup p = P;
                 Assert.Equal("howtoText_kr_0", p.textImgSet[0].sprite.name);
@@ -139,7 +139,7 @@ namespace Game.Tests {
 
         [Fact]
         public void BackKeyFromCharacterSelectGoesBackOnceTheFadeIsWhiteAndShowsTheBanner() {
-            using (TestHost h = new TestHost()) {
+            using (TestHost h = new TestHost(null, CharacterSelectTests.Before(null, "FirstStart=2"))) {
                 string played = h.Run("wait 3", "click HowToButton", "wait 3");
                 Assert.True(played.IndexOf("ad: banner hidden") > played.IndexOf("scene Tutorial"));
                 Assert.Equal(0.9f, F<AsyncOperation>(M, "sceneLoadAsyncFunc").progress);
