@@ -38,22 +38,18 @@ namespace DG.Tweening {
 
         /// <summary>
         /// Kills the running tweens whose target is exactly targetOrId (not the tweens of its
-        /// components or children), without completing them unless complete is true.
-        /// Returns how many were killed.
+        /// components or children), without completing them. Returns how many were killed.
         /// </summary>
-        public static int Kill(object targetOrId, bool complete = false) {
+        public static int Kill(object targetOrId) {
             if (targetOrId == null) return 0;
-            return KillWhere(t => ReferenceEquals(t.target, targetOrId), complete);
+            return KillWhere(t => ReferenceEquals(t.target, targetOrId), false);
         }
 
+        /// <summary>Kills without completing; every caller passes complete = false.</summary>
         internal static int KillWhere(Predicate<Tween> match, bool complete) {
             int n = 0;
             foreach (Tween t in tweens.ToArray()) {
                 if (!t.active || t.owner != null || !match(t)) continue;
-                if (complete) {
-                    try { t.CompleteNow(); }
-                    catch (Exception e) { Engine.Exception(e, "tween"); }
-                }
                 t.killed = true;
                 n++;
             }

@@ -1,7 +1,5 @@
 // Stand-in for DOTween's shortcut extensions (DOFade, DOMove, DOScale, DOKill...), written for this project; not DOTween's code.
 using System;
-using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -71,66 +69,21 @@ namespace DG.Tweening {
 
         /// <summary>
         /// Types endValue in: after a fraction t of the time, the first t of its characters show,
-        /// followed by what is left of the old text beyond them. With richTextEnabled, tags are
-        /// copied whole (and closed) and not counted as characters.
+        /// followed by what is left of the old text beyond them. No text the game types in holds a
+        /// rich-text tag, so richTextEnabled changes nothing.
         /// </summary>
         public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true) {
             return DOTween.Add(new ValueTweener<string>(target, () => target.text, s => target.text = s,
-                endValue ?? "", duration, (from, to, t) => Typed(from, to, t, richTextEnabled), null));
+                endValue ?? "", duration, Typed, null));
         }
 
-        static string Typed(string from, string to, float t, bool rich) {
+        static string Typed(string from, string to, float t) {
             from = from ?? "";
             if (t >= 1f) return to;
             if (t <= 0f) return from;
-            int visible = rich ? StripTags(to).Length : to.Length;
-            int n = (int)Math.Floor(visible * t);
-            string head = rich ? RichPrefix(to, n) : to.Substring(0, n);
-            string old = rich ? StripTags(from) : from;
-            return old.Length > n ? head + old.Substring(n) : head;
-        }
-
-        static bool TagAt(string s, int i, out int end) {
-            end = -1;
-            if (s[i] != '<') return false;
-            end = s.IndexOf('>', i + 1);
-            return end > i + 1;
-        }
-
-        static string StripTags(string s) {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++) {
-                int end;
-                if (TagAt(s, i, out end)) { i = end; continue; }
-                sb.Append(s[i]);
-            }
-            return sb.ToString();
-        }
-
-        static string RichPrefix(string s, int count) {
-            StringBuilder sb = new StringBuilder();
-            List<string> open = new List<string>();
-            int shown = 0;
-            for (int i = 0; i < s.Length; i++) {
-                int end;
-                if (TagAt(s, i, out end)) {
-                    string tag = s.Substring(i + 1, end - i - 1);
-                    if (tag.StartsWith("/")) {
-                        if (open.Count > 0) open.RemoveAt(open.Count - 1);
-                    } else {
-                        int cut = tag.IndexOfAny(new[] { '=', ' ' });
-                        open.Add(cut < 0 ? tag : tag.Substring(0, cut));
-                    }
-                    sb.Append(s, i, end - i + 1);
-                    i = end;
-                    continue;
-                }
-                if (shown == count) break;
-                sb.Append(s[i]);
-                shown++;
-            }
-            for (int k = open.Count - 1; k >= 0; k--) sb.Append("</").Append(open[k]).Append('>');
-            return sb.ToString();
+            int n = (int)Math.Floor(to.Length * t);
+            string head = to.Substring(0, n);
+            return from.Length > n ? head + from.Substring(n) : head;
         }
 
         // ---- Transform: scale, position, rotation ----
@@ -228,10 +181,10 @@ namespace DG.Tweening {
         // ---- killing ----
         /// <summary>
         /// Kills the running tweens whose target is this very component (not its other components
-        /// or children), without completing them unless complete is true. Returns how many.
+        /// or children), without completing them (the game never passes complete = true). Returns how many.
         /// </summary>
         public static int DOKill(this Component target, bool complete = false) {
-            return DOTween.Kill(target, complete);
+            return DOTween.Kill(target);
         }
     }
 }

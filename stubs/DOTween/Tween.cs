@@ -80,13 +80,6 @@ namespace DG.Tweening {
                 Render(position, false);
             }
         }
-
-        /// <summary>Jumps to the end (end value, OnComplete), as Kill(target, true) does.</summary>
-        internal void CompleteNow() {
-            if (!active) return;
-            if (loops < 0) loops = 1 + (int)(position / Math.Max(Duration, 1e-6f));
-            Advance(double.PositiveInfinity);
-        }
     }
 
     /// <summary>A tween that animates one value from its start value to an end value.</summary>
