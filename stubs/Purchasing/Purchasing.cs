@@ -13,8 +13,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     /// <summary>
@@ -83,11 +82,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
         public Product purchasedProduct { get; private set; }
     }
 

@@ -7,16 +7,11 @@ using UnityEngine.Purchasing;
 namespace Stores
 {
     /// <summary>
-    /// The store Unity IAP talks to. It answers unpaid: a restore finds nothing, and only a
-    /// test's CompletePurchase buys something. Every answer comes on a later frame.
+    /// The store Unity IAP talks to. It answers unpaid: nothing is bought, and a restore finds
+    /// nothing. Every answer comes on a later frame.
     /// </summary>
     public static class StandInStore
     {
-        static IStoreListener listener;
-        static Controller controller;
-        // Purchases whose ProcessPurchase answered Pending; delivered again at the next Initialize.
-        static readonly List<string> pending = new List<string>();
-
         internal static void Initialize(IStoreListener storeListener, List<ProductDefinition> definitions)
         {
             List<Product> products = new List<Product>();
@@ -26,60 +21,13 @@ namespace Stores
             }
             Engine.Later(() =>
             {
-                listener = storeListener;
-                controller = null;
                 if (products.Count == 0)
                 {
                     storeListener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
                     return;
                 }
-                controller = new Controller(products);
-                storeListener.OnInitialized(controller, new Extensions());
-                string[] again = pending.ToArray();
-                pending.Clear();
-                foreach (string id in again)
-                {
-                    Product p = controller.WithID(id);
-                    if (p != null)
-                    {
-                        Deliver(p);
-                    }
-                }
+                storeListener.OnInitialized(new Controller(products), new Extensions());
             });
-        }
-
-        /// <summary>
-        /// For tests only: the person pays for this product in the store. On a later frame the
-        /// listener's ProcessPurchase runs for it. The store must have initialized (OnInitialized
-        /// heard) and know the product.
-        /// </summary>
-        public static void CompletePurchase(string productId)
-        {
-            if (controller == null)
-            {
-                throw new InvalidOperationException("StandInStore.CompletePurchase: the store has not initialized");
-            }
-            Product product = controller.WithID(productId);
-            if (product == null)
-            {
-                throw new ArgumentException("StandInStore.CompletePurchase: no product '" + productId + "'");
-            }
-            Controller current = controller;
-            Engine.Later(() =>
-            {
-                if (controller == current)
-                {
-                    Deliver(product);
-                }
-            });
-        }
-
-        static void Deliver(Product product)
-        {
-            if (listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending)
-            {
-                pending.Add(product.definition.id);
-            }
         }
 
         class Controller : IStoreController
@@ -89,14 +37,6 @@ namespace Stores
             internal Controller(List<Product> products)
             {
                 this.products = products;
-            }
-
-            /// <summary>
-            /// The product with this (general) id, or null.
-            /// </summary>
-            internal Product WithID(string id)
-            {
-                return products.Find(p => p.definition.id == id);
             }
         }
 
