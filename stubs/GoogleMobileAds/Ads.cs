@@ -143,25 +143,18 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// A rewarded video. GPGSMng never creates one, so it asks only IsLoaded and Show.
+    /// A rewarded video. GPGSMng never creates one, so it asks only IsLoaded and Show, and
+    /// none is ever loaded.
     /// </summary>
     public class RewardBasedVideoAd
     {
-        bool loaded;
-
         public bool IsLoaded()
         {
-            return loaded;
+            return false;
         }
 
         public void Show()
         {
-            if (!loaded)
-            {
-                return;
-            }
-            loaded = false;
-            AdNetwork.Print("rewarded video shown");
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources, written for this project's host; not Unity's code.
-// Assets are files under `Resources/` beside the program: TextAsset from .xml/.txt/.json/.bytes,
-// Texture2D (and a whole-texture Sprite) from .png/.jpg, decoded with StbImageSharp.
+// Assets are files under `Resources/` beside the program: TextAsset from .xml, Texture2D from .png,
+// decoded with StbImageSharp.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,34 +8,25 @@ using StbImageSharp;
 
 namespace UnityEngine {
     public static class Resources {
-        static readonly string[] TextExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
-        static readonly string[] ImageExtensions = { ".png", ".jpg", ".jpeg" };
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        // The folder assets come from; the host may point it elsewhere.
-        public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        // The folder assets come from.
+        static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path, Type systemTypeInstance) {
             if (path == null) return null;
-            if (systemTypeInstance == typeof(Object)) {
-                return Load(path, typeof(TextAsset)) ?? Load(path, typeof(Texture2D));
-            }
             string key = systemTypeInstance.FullName + ":" + path;
             Object cached;
             if (loaded.TryGetValue(key, out cached) && cached != null) return cached;
 
             Object asset = null;
             if (systemTypeInstance == typeof(TextAsset)) {
-                string file = FindFile(path, TextExtensions);
+                string file = FindFile(path, ".xml");
                 if (file != null) asset = new TextAsset(File.ReadAllBytes(file));
             }
-            else if (systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture)) {
-                string file = FindFile(path, ImageExtensions);
+            else if (systemTypeInstance == typeof(Texture2D)) {
+                string file = FindFile(path, ".png");
                 if (file != null) asset = Decode(file);
-            }
-            else if (systemTypeInstance == typeof(Sprite)) {
-                Texture2D tex = (Texture2D)Load(path, typeof(Texture2D));
-                if (tex != null) asset = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             }
             if (asset == null) return null;
             asset.name = Path.GetFileName(path);
@@ -43,12 +34,9 @@ namespace UnityEngine {
             return asset;
         }
 
-        static string FindFile(string path, string[] extensions) {
-            foreach (string ext in extensions) {
-                string file = Path.Combine(root, path + ext);
-                if (File.Exists(file)) return file;
-            }
-            return null;
+        static string FindFile(string path, string extension) {
+            string file = Path.Combine(root, path + extension);
+            return File.Exists(file) ? file : null;
         }
 
         static Texture2D Decode(string file) {
