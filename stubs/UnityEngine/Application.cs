@@ -20,10 +20,6 @@ namespace UnityEngine {
     public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application {
-        static Application() {
-            Engine.onReset += () => openedUrls.Clear();
-        }
-
         // Settable by the host and tests; Unity's are read-only.
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
@@ -33,11 +29,7 @@ namespace UnityEngine {
 
         public static int targetFrameRate { get; set; } = -1;
 
-        // Every URL opened, in order.
-        public static readonly System.Collections.Generic.List<string> openedUrls = new System.Collections.Generic.List<string>();
-
         public static void OpenURL(string url) {
-            openedUrls.Add(url);
             Console.Out.WriteLine("open URL " + url);
         }
 

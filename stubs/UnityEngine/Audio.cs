@@ -35,8 +35,7 @@ namespace UnityEngine {
             m_Played.Add(m_Clip.name);
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) {
+        public void PlayOneShot(AudioClip clip) {
             if (clip == null) {
                 Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
                 return;

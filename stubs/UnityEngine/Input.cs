@@ -7,17 +7,16 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
     public struct Touch {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     // Escape is the phone's back key (the host's `key escape`).
-    public enum KeyCode { Escape = 27, Mouse0 = 323 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input {
         // Touches by finger id (0 or 1), in the order they were pressed.
@@ -40,7 +39,7 @@ namespace UnityEngine {
             return active[index];
         }
 
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key) || (key == KeyCode.Mouse0 && mouseDown); }
+        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
@@ -50,7 +49,7 @@ namespace UnityEngine {
         // Puts finger `pointer` (0 or 1) down at a screen point.
         public static void HostPress(int pointer, Vector2 position) {
             int i = Index(pointer);
-            Touch t = new Touch { fingerId = pointer, position = position, deltaPosition = Vector2.zero, phase = TouchPhase.Began };
+            Touch t = new Touch { fingerId = pointer, position = position, phase = TouchPhase.Began };
             if (i >= 0) active[i] = t;
             else active.Add(t);
             if (pointer == 0) {
@@ -73,10 +72,8 @@ namespace UnityEngine {
             int i = Index(pointer);
             if (i < 0) return;
             Touch t = active[i];
-            Vector2 delta = position - t.position;
-            t.deltaPosition = t.phase == TouchPhase.Began ? delta : t.deltaPosition + delta;
+            if (t.phase != TouchPhase.Began && position != t.position) t.phase = TouchPhase.Moved;
             t.position = position;
-            if (t.phase != TouchPhase.Began) t.phase = t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
             active[i] = t;
         }
 
@@ -114,11 +111,10 @@ namespace UnityEngine {
             keysDown.Clear();
             mouseDown = false;
             mouseUp = false;
-            active.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+            active.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < active.Count; i++) {
                 Touch t = active[i];
                 t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
                 active[i] = t;
             }
         }

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine {
     public enum FilterMode { Point = 0, Bilinear = 1 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     public class Texture : Object {
         public virtual int width { get; protected set; }
@@ -33,22 +33,8 @@ namespace UnityEngine {
             name = "";
         }
 
-        int Wrap(int v, int size) {
-            switch (wrapMode) {
-                case TextureWrapMode.Clamp:
-                    return v < 0 ? 0 : v >= size ? size - 1 : v;
-                case TextureWrapMode.Mirror: {
-                    int p = ((v % (2 * size)) + 2 * size) % (2 * size);
-                    return p < size ? p : 2 * size - 1 - p;
-                }
-                case TextureWrapMode.MirrorOnce: {
-                    int m = v < 0 ? -v - 1 : v;
-                    return m >= size ? size - 1 : m;
-                }
-                default:
-                    return ((v % size) + size) % size;
-            }
-        }
+        // A read outside the texture wraps around, as the default Repeat mode does.
+        static int Wrap(int v, int size) { return ((v % size) + size) % size; }
 
         public Color GetPixel(int x, int y) { return GetPixel32(Wrap(x, width), Wrap(y, height)); }
 

@@ -200,9 +200,6 @@ namespace UnityEngine {
             foreach (Coroutine co in coroutines.ToList()) {
                 if (!co.done && !co.owner.destroyed && Ready(co)) Step(co);
             }
-            foreach (MonoBehaviour mb in ActiveObjects<MonoBehaviour>().ToList()) {
-                if (mb.live && mb.started && !mb.destroyed) Call(mb, "LateUpdate");
-            }
             if (tweenUpdate != null) Guard(tweenUpdate, "tweens");
 
             inEndOfFrame = true;
@@ -294,7 +291,6 @@ namespace UnityEngine {
             if (sceneLoaded != null) sceneLoaded(name);
         }
         public static void Quit() {
-            foreach (MonoBehaviour mb in ActiveObjects<MonoBehaviour>().ToList()) Call(mb, "OnApplicationQuit");
             if (onQuit != null) onQuit();
             quitRequested = true;
         }

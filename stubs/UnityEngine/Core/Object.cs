@@ -88,7 +88,6 @@ namespace UnityEngine {
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value) {
             if (m_Active == value) return;
@@ -146,11 +145,7 @@ namespace UnityEngine {
             return null;
         }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) {
             List<T> list = new List<T>();
             CollectInChildren(this, includeInactive, list);
@@ -168,14 +163,9 @@ namespace UnityEngine {
         public GameObject gameObject { get { return m_GameObject; } internal set { m_GameObject = value; } }
         public Transform transform { get { return m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -204,7 +194,6 @@ namespace UnityEngine {
             return Engine.StartCoroutine(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
     }
 

@@ -89,14 +89,12 @@ namespace UnityEngine {
     public class RectTransform : Transform {
         private Vector2 m_SizeDelta = new Vector2(100, 100);
         private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
         internal override void CopyFrom(Transform t) {
             base.CopyFrom(t);
             RectTransform r = t as RectTransform;
             if (r == null) return;
-            m_SizeDelta = r.m_SizeDelta; m_Pivot = r.m_Pivot; m_AnchorMin = r.m_AnchorMin; m_AnchorMax = r.m_AnchorMax;
+            m_SizeDelta = r.m_SizeDelta; m_Pivot = r.m_Pivot;
         }
 
         public Vector2 anchoredPosition {
@@ -105,9 +103,6 @@ namespace UnityEngine {
         }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-        public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
 
         // The rectangle on screen, for raycasts.
         public Rect ScreenRect() {

@@ -12,19 +12,11 @@ namespace UnityEngine.UI {
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         // Whether a ray at a screen point hits this graphic: active and enabled, a raycast target,
-        // inside its screen rectangle, and no CanvasGroup above it blocking raycasts.
+        // and inside its screen rectangle.
         public virtual bool Raycast(Vector2 screenPoint) {
             if (!IsActive() || !m_RaycastTarget) return false;
             RectTransform rt = rectTransform;
-            if (rt == null || !rt.ScreenRect().Contains(screenPoint)) return false;
-            for (Transform t = transform; t != null; t = t.parent) {
-                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>()) {
-                    if (!g.enabled) continue;
-                    if (!g.blocksRaycasts) return false;
-                    if (g.ignoreParentGroups) return true;
-                }
-            }
-            return true;
+            return rt != null && rt.ScreenRect().Contains(screenPoint);
         }
     }
 }

@@ -11,25 +11,22 @@ namespace UnityEngine.UI {
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] private float m_FillAmount = 1f;
-        private Sprite m_OverrideSprite;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
         public Type type { get { return m_Type; } set { m_Type = value; } }
         public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
         public float pixelsPerUnit {
-            get { Sprite s = overrideSprite; return (s != null ? s.pixelsPerUnit : 100f) / ReferencePixelsPerUnit; }
+            get { Sprite s = m_Sprite; return (s != null ? s.pixelsPerUnit : 100f) / ReferencePixelsPerUnit; }
         }
 
         // Sizes the rectangle to the sprite's pixels, as Unity does for a Simple or Filled image.
         public void SetNativeSize() {
-            Sprite s = overrideSprite;
+            Sprite s = m_Sprite;
             RectTransform rt = rectTransform;
             if (s == null || rt == null) return;
             float ppu = pixelsPerUnit;
-            rt.anchorMax = rt.anchorMin;
             rt.sizeDelta = new Vector2(s.rect.width / ppu, s.rect.height / ppu);
         }
     }
