@@ -12,13 +12,13 @@ namespace Host {
             Build.Img("Book", c, 0, 0, 1080, 1920);
 
             // Rows of up to eight buttons per set, in DataBase's order.
-            string[] deer = deerBig.SelectMany(k => k).ToArray(), wolf = wolfBig.SelectMany(k => k).ToArray();
+            string[] deer = MapLists.deerBig.SelectMany(k => k).ToArray(), wolf = MapLists.wolfBig.SelectMany(k => k).ToArray();
             m.deerBtnSet = IllustRow(m, c, "Deer", deer, 500);
             m.wolfBtnSet = IllustRow(m, c, "Wolf", wolf, 100);
-            m.finaleBtnSet = IllustRow(m, c, "Finale", finale, -300);
+            m.finaleBtnSet = IllustRow(m, c, "Finale", MapLists.finale, -300);
             m.deerBtnSprSet = deer.Select(k => Placeholders.Sprite("illustBtn_" + k)).ToArray();
             m.wolfBtnSprSet = wolf.Select(k => Placeholders.Sprite("illustBtn_" + k)).ToArray();
-            m.finaleBtnSprSet = finale.Select(k => Placeholders.Sprite("illustBtn_" + k)).ToArray();
+            m.finaleBtnSprSet = MapLists.finale.Select(k => Placeholders.Sprite("illustBtn_" + k)).ToArray();
 
             Build.Btn("BackButton", c, m.ReturnMenu, -420, 820);
             Build.Btn("IntroButton", c, m.GoIntroScene, 420, 820);

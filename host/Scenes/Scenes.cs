@@ -18,21 +18,16 @@ namespace Host {
             Engine.sceneBuilders["CollectionScene"] = Collection;
         }
 
-        // The map lists DataBase held in the first scene; the keys are those of imgInfo.xml.
-        public static readonly string[][] deerNormal = MapLists.deerNormal, wolfNormal = MapLists.wolfNormal;
-        public static readonly string[][] deerBig = MapLists.deerBig, wolfBig = MapLists.wolfBig;
-        public static readonly string[] finale = MapLists.finale;
-
         // DataBase, SoundManager, GPGSMng and Purchaser on one object kept across scenes.
         public static void Persistent() {
             GameObject go = new GameObject("Managers");
             Object.DontDestroyOnLoad(go);
             DataBase db = go.AddComponent<DataBase>();
-            db.deerNormalMapData = deerNormal.Select(k => new DataBase.NormalMapData { mapKey = k }).ToArray();
-            db.wolfNormalMapData = wolfNormal.Select(k => new DataBase.NormalMapData { mapKey = k }).ToArray();
-            db.deerBigMapData = deerBig.Select(BigMap).ToArray();
-            db.wolfBigMapData = wolfBig.Select(BigMap).ToArray();
-            db.finaleBigMapData = BigMap(finale);
+            db.deerNormalMapData = MapLists.deerNormal.Select(k => new DataBase.NormalMapData { mapKey = k }).ToArray();
+            db.wolfNormalMapData = MapLists.wolfNormal.Select(k => new DataBase.NormalMapData { mapKey = k }).ToArray();
+            db.deerBigMapData = MapLists.deerBig.Select(BigMap).ToArray();
+            db.wolfBigMapData = MapLists.wolfBig.Select(BigMap).ToArray();
+            db.finaleBigMapData = BigMap(MapLists.finale);
             db.normalMapAtlas = (Texture2D)Resources.Load(MapLists.normalAtlas, typeof(Texture2D));
             db.bigMapAtlas = (Texture2D)Resources.Load(MapLists.bigAtlas, typeof(Texture2D));
             db.curScene = DataBase.SCENE.TITLE;

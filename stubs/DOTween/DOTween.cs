@@ -42,11 +42,11 @@ namespace DG.Tweening {
         /// </summary>
         public static int Kill(object targetOrId) {
             if (targetOrId == null) return 0;
-            return KillWhere(t => ReferenceEquals(t.target, targetOrId), false);
+            return KillWhere(t => ReferenceEquals(t.target, targetOrId));
         }
 
-        /// <summary>Kills without completing; every caller passes complete = false.</summary>
-        internal static int KillWhere(Predicate<Tween> match, bool complete) {
+        /// <summary>Kills the matching running tweens without completing them.</summary>
+        internal static int KillWhere(Predicate<Tween> match) {
             int n = 0;
             foreach (Tween t in tweens.ToArray()) {
                 if (!t.active || t.owner != null || !match(t)) continue;

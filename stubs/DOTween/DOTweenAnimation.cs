@@ -14,7 +14,7 @@ namespace DG.Tweening {
                 if (ReferenceEquals(t.target, go)) return true;
                 Component c = t.target as Component;
                 return !ReferenceEquals(c, null) && ReferenceEquals(c.gameObject, go);
-            }, false);
+            });
         }
     }
 }

@@ -159,18 +159,16 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// A native express ad view; Show and Hide print "ad: native shown" / "ad: native hidden".
+    /// A native express ad view. GPGSMng never creates one, so it only declares Show and Hide.
     /// </summary>
     public class NativeExpressAdView
     {
         public void Show()
         {
-            AdNetwork.Print("native shown");
         }
 
         public void Hide()
         {
-            AdNetwork.Print("native hidden");
         }
     }
 }

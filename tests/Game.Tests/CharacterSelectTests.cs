@@ -117,7 +117,7 @@ namespace Game.Tests {
                 Assert.Equal("CharacterSelectScene", SceneManager.GetActiveScene().name);
                 Assert.Contains("scene Tutorial", h.Run("click HowToButton", "wait 2"));
             }
-            string[] wolfMaps = Scenes.wolfBig.SelectMany(k => k).Select(k => k + "=1").ToArray();
+            string[] wolfMaps = MapLists.wolfBig.SelectMany(k => k).Select(k => k + "=1").ToArray();
             using (TestHost h = new TestHost(null, Before(null, wolfMaps.Concat(new[] { "FirstStart=2", "FinaleOpen=1" }).ToArray()))) {
                 h.Run("wait 3");
                 Assert.Equal(1, R("afterStoryBtnRect").localScale.x);
