@@ -18,6 +18,7 @@ namespace Game.Tests {
             return string.Join(" ", ((Image[])Build.Get(t, "myToggleImg")).Select(i => i.sprite.name));
         }
         static int Effects(int page) { return Page(page).GetComponentsInChildren<BigmapPartClearEft>().Length; }
+        static float ContentX() { return ((RectTransform)Build.Get(Object.FindObjectOfType<HorizontalScrollSnap>(), "content")).anchoredPosition.x; }
         static GameObject Bubble { get { return (GameObject)Build.Get(M, "getNewIllustBubbleObj"); } }
 
         // As MainSceneManager.LoadBigMapScene leaves DataBase for a chapter.
@@ -117,7 +118,7 @@ namespace Game.Tests {
                 h.Run("wait 0.2");
                 Assert.Equal(2, Effects(1));
                 Assert.Equal(0, Effects(0));
-                Assert.Equal(-1080f, ((RectTransform)Build.Get(Object.FindObjectOfType<HorizontalScrollSnap>(), "content")).anchoredPosition.x);
+                Assert.Equal(-1080f, ContentX());
                 Assert.Equal("lockImg lockForcusImg lockImg lockImg lockImg", Toggles());
                 h.Run("wait 2");
                 Assert.Equal(1f, Piece(1, 2).myImg.color.a, 3);
@@ -191,7 +192,7 @@ namespace Game.Tests {
                 Open(h, DataBase.CHARACTER.Deer, 3);
                 for (int i = 0; i < 5; i++) h.Run("click NextButton", "wait 1");
                 Assert.Equal(3, PlayerPrefs.GetInt("Deer_BigmapList_3_ScrollView"));
-                Assert.Equal(-3 * 1080f, ((RectTransform)Build.Get(Object.FindObjectOfType<HorizontalScrollSnap>(), "content")).anchoredPosition.x);
+                Assert.Equal(-3 * 1080f, ContentX());
                 Assert.Equal("1604", (string)Build.Get(Page(3), "key"));
                 Assert.Equal("lockImg lockImg lockImg lockForcusImg", Toggles());
                 Assert.Empty(Engine.errors);
@@ -211,7 +212,7 @@ namespace Game.Tests {
 
                 Open(h, DataBase.CHARACTER.Wolf, 3);
                 Assert.Equal("lockImg lockForcusImg lockImg lockImg", Toggles());
-                Assert.Equal(-1080f, ((RectTransform)Build.Get(Object.FindObjectOfType<HorizontalScrollSnap>(), "content")).anchoredPosition.x);
+                Assert.Equal(-1080f, ContentX());
                 Assert.Contains("MapPage1/ClearNum: 0 / 5", h.Run("show"));
                 Assert.False(Piece(1, 4).myBtn.interactable);
                 Assert.Empty(Engine.errors);
