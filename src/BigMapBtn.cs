@@ -41,6 +41,7 @@ public class BigMapBtn : MonoBehaviour
 
         // 클리어 스테이지 이미지 설정
         myImg.DOKill();
+        myImg.sprite = clearImgSpr;
         myImg.color = new Color(1, 1, 1, 0);
         myImg.DOFade(1, 1.0f).SetDelay(delayTime + 0.7f);  
 

@@ -333,8 +333,7 @@ public class BigmapStageSetting : MonoBehaviour
         mapContent.DOKill();
         mapContent.text = string.Empty;
 
-        // Marks curStage, not key, assuming the shown map is the current stage.
-        PlayerPrefs.SetInt(DataBase.GetInstance.curStage, 1);
+        PlayerPrefs.SetInt(key, 1);
 
         mapName.DOText(mapData.name[DataBase.GetInstance.CurrentLanguage], 1.0f);
         mapContent.DOText(mapData.content[DataBase.GetInstance.CurrentLanguage], 1.0f).SetDelay(1.0f);

@@ -200,21 +200,25 @@ public class DataBase : Singleton<DataBase> {
 
     /// <summary>
     /// Only the topmost layer closes per press: double popup, then popup, then the screen handler.
-    /// Each delegate is cleared after it runs, so a handler must re-register to handle the next
+    /// Each delegate is cleared before it runs, so a handler must re-register to handle the next
     /// press.
     /// </summary>
     public void BackButtonClickEvent() {
+        BackButtonClickDelegate handler;
         if (doublePopUpDelegate != null) {
-            doublePopUpDelegate();
+            handler = doublePopUpDelegate;
             doublePopUpDelegate = null;
+            handler();
         }
         else if (popUpDelegate != null) {
-            popUpDelegate();
+            handler = popUpDelegate;
             popUpDelegate = null;
+            handler();
         }
         else if (backButtonClickDelegate != null) {
-            backButtonClickDelegate();
+            handler = backButtonClickDelegate;
             backButtonClickDelegate = null;
+            handler();
         }
     }
 

@@ -47,6 +47,7 @@ public class FinaleBigmapBtn : MonoBehaviour
         saveImg.enabled = false;
 
         myImg.DOKill();
+        myImg.sprite = clearImgSpr;
 
         myImg.color = new Color(1f,1f,1f,0f);
         myImg.DOFade(1f, 1f).SetDelay(delayTime + 0.7f);

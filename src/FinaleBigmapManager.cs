@@ -349,9 +349,7 @@ public class FinaleBigmapManager : MonoBehaviour {
         mapContent.DOKill();
         mapContent.text = string.Empty;
 
-        // This saves under curStage rather than key. They match only when the panel was opened for
-        // the stage that was just played.
-        PlayerPrefs.SetInt(DataBase.GetInstance.curStage, 1);
+        PlayerPrefs.SetInt(key, 1);
 
         mapName.DOText(mapData.name[DataBase.GetInstance.CurrentLanguage], 1f);
         mapContent.DOText(mapData.content[DataBase.GetInstance.CurrentLanguage], 5f).SetDelay(2);

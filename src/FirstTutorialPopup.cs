@@ -123,9 +123,12 @@ public class FirstTutorialPopup : MonoBehaviour
 
     private void OnEnable()
     {
-        fadeOutImg[0].DOKill();
-        // A zero-length fade restores full opacity, in case an earlier ClearStage faded it out.
-        fadeOutImg[0].DOFade(1f, 0f);
+        // A zero-length fade restores full opacity, in case an earlier ClearStage faded them out.
+        for (int a = 0; a < fadeOutImg.Length; a++)
+        {
+            fadeOutImg[a].DOKill();
+            fadeOutImg[a].DOFade(1f, 0f);
+        }
         fadeOutParticle.DOFade(1f, 0f);
     }
 

@@ -18,6 +18,7 @@ public class GPGSMng : Singleton<GPGSMng> {
     public delegate void LoadFunc(bool value);
     public LoadFunc loadSuccess;
     public string saveData;
+    float lastSaveTime;
     #endregion
 
     /// <summary>
@@ -93,7 +94,7 @@ public class GPGSMng : Singleton<GPGSMng> {
     // GPGS 이미지 가져오는 함수
     public Sprite GetImageGPGS()
     {
-        if (Social.localUser.authenticated == true)
+        if (Social.localUser.authenticated == true && Social.localUser.image != null)
         {
             Texture2D tempProfilePic = Social.localUser.image;
             // A new sprite is built over the whole avatar texture, with its pivot at the centre,
@@ -261,7 +262,7 @@ public class GPGSMng : Singleton<GPGSMng> {
     }
     public void ShowInterstitialAd()
     {   
-        if(Application.platform== RuntimePlatform.WindowsEditor)
+        if(Application.platform== RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor)
         {
             return;
         }
@@ -381,7 +382,10 @@ public class GPGSMng : Singleton<GPGSMng> {
     {
         if (status == SavedGameRequestStatus.Success)
         {
-            SaveGame(game, ConvertStringToByteArray(saveData), DateTime.Now.TimeOfDay);
+            // The played time grows by the time since the last save, so the longest-playtime rule
+            // keeps the newest progress.
+            SaveGame(game, ConvertStringToByteArray(saveData), game.TotalTimePlayed + TimeSpan.FromSeconds(Time.time - lastSaveTime));
+            lastSaveTime = Time.time;
         }
     }
 
@@ -471,7 +475,7 @@ public class GPGSMng : Singleton<GPGSMng> {
     // 바이트 어레이를 스트링으로 바꾸어 주는 함수
     public string ConvertByteArrayToString(byte[] byteArray)
     {
-        return System.Text.Encoding.Default.GetString(byteArray);
+        return System.Text.Encoding.UTF8.GetString(byteArray);
     }
     #endregion
     public void PostAchievement(string key)

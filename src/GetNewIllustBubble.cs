@@ -13,8 +13,11 @@ public class GetNewIllustBubble : MonoBehaviour
     private void OnEnable()
     {
         myRect.localScale = Vector2.zero;
-        // Kills any running scale tween so re-enabling restarts the pop from zero.
+        // Kills any running scale tween and the box's bob loop so re-enabling restarts the pop from
+        // zero with one loop.
         myRect.DOKill();
+        giftBoxRect.DOKill();
+        giftBoxRect.localRotation = Quaternion.identity;
         myRect.DOScale(1f, 0.5f).SetEase(Ease.OutBack).OnComplete(() => 
         {
             GiftBoxAnimation();

@@ -32,12 +32,14 @@ public class GetNewIllustPanel : MonoBehaviour {
 	/// </summary>
 	void OnEnable()
 	{
+		myCanvasGroup.DOKill();
 		myCanvasGroup.alpha = 1;
 		myRect.DOKill();
 		myImg.DOKill();
 		myImg.color = new Color (0, 0, 0, 0);
 		giftBoxRect.DOKill();
 		giftBoxRect.localScale = Vector3.zero;
+		giftBoxImg.DOKill();
 		giftBoxImg.color = Color.white;
 		giftBoxImg.sprite = giftBoxAnimationSprSet [0];
 		getNewItemSetRect.DOKill();

@@ -17,6 +17,7 @@ public class IntroScene1 : MonoBehaviour, IIntroAnimation {
 
 	public void AnimationStart() {
 		gameObject.SetActive(true);
+		myParticle.gameObject.SetActive(true);
 		myParticle.Play();
 		myImage.color = new Color(1, 1, 1, 0);
 		myImage.DOKill();

@@ -36,6 +36,10 @@ public class IntroScene2 : MonoBehaviour, IIntroAnimation {
 		myImage_girl.color = tempColor;
 		myImage_man.color = tempColor;
 
+		// An earlier end or cancel switched the particles off.
+		myParticle_flower.gameObject.SetActive(true);
+		myParticle_wing.gameObject.SetActive(true);
+
 		myAnimationCoroutine = StartCoroutine(MyAnimationRoutine());
 	}
 

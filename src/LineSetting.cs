@@ -486,8 +486,9 @@ public class LineSetting : MonoBehaviour {
 
 			int j = y + 1;
 
-			if (j % 5 == 0 && j != height) {
-				int lineIndex = j / 5 - 1;
+			// Row markers count every fifth row from the top, as their numbers do.
+			if ((height - j) % 5 == 0 && j != height) {
+				int lineIndex = (height - j) / 5 - 1;
 				yTextLineObjSet [lineIndex].transform.localPosition = new Vector3 (0.15f, -mapSize / 2 + ySize * j, 2.5f);
 
 				if (gameBoard.transform.localScale.x == 1) {
@@ -511,8 +512,8 @@ public class LineSetting : MonoBehaviour {
 
 		// Holds one marker for each interior multiple of 5. Example: width 10 holds one, at j = 5,
 		// because j = 10 is the edge.
-		xTextLineObjSet = new GameObject[width / 5-1];
-		yTextLineObjSet = new GameObject[height / 5-1];
+		xTextLineObjSet = new GameObject[(width - 1) / 5];
+		yTextLineObjSet = new GameObject[(height - 1) / 5];
 
 		float xSize = (mapSize / width);
 		float ySize = (mapSize / height);
@@ -577,14 +578,14 @@ public class LineSetting : MonoBehaviour {
 
 			int j = y + 1;
 
-			if (j % 5 == 0 && j != height) {
-				int lineIndex = j / 5 - 1;
+			if ((height - j) % 5 == 0 && j != height) {
+				int lineIndex = (height - j) / 5 - 1;
 				yTextLineObjSet [lineIndex] = Instantiate (textLineObj);
 				yTextLineObjSet [lineIndex].transform.SetParent (yTextSet.transform);
 				yTextLineObjSet [lineIndex].transform.localPosition = new Vector3 (0.15f, -mapSize / 2 + ySize * j, 2);
 				// Rows count up from the bottom, so the sprite index counts down from the top.
 				// Example: height 15 with j = 5 uses numSpr[1].
-				yTextLineObjSet [lineIndex].GetComponent<SpriteRenderer> ().sprite = numSpr [(height - j) / 5 - 1];
+				yTextLineObjSet [lineIndex].GetComponent<SpriteRenderer> ().sprite = numSpr [lineIndex];
 
 				yTextLineObjSet [lineIndex].SetActive (false);
 			}

@@ -251,7 +251,7 @@ public class NormalBigmapManager : MonoBehaviour
     {
         mapName.text = string.Empty;
         // The cleared flag is saved before the animation, so later openings take the cleared path.
-        PlayerPrefs.SetInt(Singleton<DataBase>.GetInstance.curStage, 1);
+        PlayerPrefs.SetInt(key, 1);
         mapName.DOText(mapData.name[Singleton<DataBase>.GetInstance.CurrentLanguage], 1f);
 
         for (int i = 0; i < btnObjSet.Count; i++)

@@ -65,8 +65,9 @@ public class OptionTutorialManager : MonoBehaviour
 
     public void TutorialPageMove(bool isNext)
     {
-        // Going back on the first page does nothing, and no click sound plays.
-        if(!isNext && curPage == 0)
+        // Going back on the first page, or any move once the tutorial is ending, does nothing, and no
+        // click sound plays.
+        if(tutorialEnd || (!isNext && curPage == 0))
         {
             return;
         }

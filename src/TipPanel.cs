@@ -76,6 +76,7 @@ public class TipPanel : MonoBehaviour
             DOTween.Kill(autoFillCheckImg1);
             DOTween.Kill(autoFillCheckImg2);
             DOTween.Kill(autoFillFingerImg);
+            DOTween.Kill(autoFillClickImg);
 
             DOTween.Kill(autoFillFirstImgSet.GetComponent<Image>());
             // Only direct children are visited. A child with both an Image and a Text is handled
@@ -96,6 +97,7 @@ public class TipPanel : MonoBehaviour
                     DOTween.Kill(txt);
                 }
             }
+            DOTween.Kill(autoFillSecondImgSet.GetComponent<Image>());
             for (int i = 0; i < autoFillSecondImgSet.transform.childCount; i++)
             {      
                 Image img = autoFillSecondImgSet.transform.GetChild(i).GetComponent<Image>();

@@ -86,6 +86,9 @@ public class TutorialObj : MonoBehaviour {
 				if(myRoutine != null)
 					StopCoroutine(myRoutine);
 
+				// The move hint's slide stops and objSet goes back, as MoveTutorialStart resets it.
+				objSet.DOKill();
+				objSet.anchoredPosition = new Vector2(0, 0);
 				myRoutine = null;
 				myRoutine = StartCoroutine(ZoomTutorialStart());
 			}

@@ -23,6 +23,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         bool IsOpen { get; }
         string Filename { get; }
+        TimeSpan TotalTimePlayed { get; }
     }
 
     public interface ISavedGameClient
@@ -40,12 +41,16 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     /// <summary>
     /// The changes CommitUpdate makes to a saved game's metadata. Nothing reads a saved game's
-    /// description or played time, so the stand-in keeps neither.
+    /// description, so the stand-in keeps only the played time.
     /// </summary>
     public struct SavedGameMetadataUpdate
     {
+        internal TimeSpan? playedTime;
+
         public struct Builder
         {
+            TimeSpan? playedTime;
+
             public Builder WithUpdatedDescription(string description)
             {
                 return this;
@@ -53,12 +58,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
             public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime)
             {
+                playedTime = newPlayedTime;
                 return this;
             }
 
             public SavedGameMetadataUpdate Build()
             {
-                return new SavedGameMetadataUpdate();
+                return new SavedGameMetadataUpdate { playedTime = playedTime };
             }
         }
     }
@@ -67,11 +73,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         public bool IsOpen { get; internal set; }
         public string Filename { get; internal set; }
+        public TimeSpan TotalTimePlayed { get; internal set; }
     }
 
     /// <summary>
     /// Saved games as files: `persistentDataPath/cloud/FILENAME` holds exactly the bytes last
-    /// committed. A game never committed reads as empty data. Answers come on a later frame.
+    /// committed, and `FILENAME.playtime` its played time in ticks. A game never committed reads
+    /// as empty data played for no time. Answers come on a later frame.
     /// </summary>
     class SavedGameClient : ISavedGameClient
     {
@@ -88,6 +96,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
         static string CloudPath(string filename)
         {
             return Path.Combine(Application.persistentDataPath, "cloud", filename);
+        }
+
+        static string PlayTimePath(string filename)
+        {
+            return CloudPath(filename) + ".playtime";
         }
 
         SavedGameRequestStatus Check()
@@ -117,10 +130,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 SavedGameMetadata game = null;
                 if (status == SavedGameRequestStatus.Success)
                 {
+                    string playTime = PlayTimePath(filename);
                     game = new SavedGameMetadata
                     {
                         IsOpen = true,
-                        Filename = filename
+                        Filename = filename,
+                        TotalTimePlayed = File.Exists(playTime) ? new TimeSpan(long.Parse(File.ReadAllText(playTime))) : TimeSpan.Zero
                     };
                 }
                 completedCallback(status, game);
@@ -174,10 +189,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
                     {
                         Directory.CreateDirectory(Path.GetDirectoryName(path));
                         File.WriteAllBytes(path, bytes);
+                        TimeSpan playedTime = updateForMetadata.playedTime ?? metadata.TotalTimePlayed;
+                        File.WriteAllText(PlayTimePath(metadata.Filename), playedTime.Ticks.ToString());
                         written = new SavedGameMetadata
                         {
                             IsOpen = false,
-                            Filename = metadata.Filename
+                            Filename = metadata.Filename,
+                            TotalTimePlayed = playedTime
                         };
                     }
                     catch (IOException)

@@ -82,6 +82,15 @@ namespace Game.Tests {
                 Assert.Equal("illust_1401", Page(0).bigMapClearIllustImg.sprite.name);
                 Assert.Equal(0f, Page(1).bigMapClearIllustImg.color.a, 3);
                 Assert.Equal("unlockForcusImg lockImg lockImg lockImg lockImg", Toggles());
+
+                // Every playable piece of 1402 won (as a cloud load leaves it) while the current
+                // stage is another map: 1402 is recorded, and its complete pieces show their art.
+                foreach (int n in new[] { 4, 5, 6 }) PlayerPrefs.SetInt("1402_" + n, 1);
+                Db.curStage = "1401";
+                Open(h, DataBase.CHARACTER.Deer, 1);
+                Assert.True(PlayerPrefs.HasKey("1402"));
+                Assert.Equal(Piece(1, 1).clearImgSpr, Piece(1, 1).myImg.sprite);
+                Assert.Equal(Piece(1, 3).clearImgSpr, Piece(1, 3).myImg.sprite);
                 Assert.Empty(Engine.errors);
             }
         }
@@ -142,6 +151,17 @@ namespace Game.Tests {
                 Assert.Contains("MapPage1/ClearNum: 5 / 5", shown);
                 Assert.True(Page(1).illustChangeBtn.activeSelf);
                 Assert.False(Db.stageClr);
+
+                // The bubble switched off while its box rises and on again: the old bob loop is
+                // gone, so the box stays still while the bubble pops in.
+                RectTransform box = Bubble.GetComponent<GetNewIllustBubble>().giftBoxRect;
+                for (int i = 0; i < 200 && box.anchoredPosition.y != 0; i++) h.Run("wait 0");
+                for (int i = 0; i < 200 && box.anchoredPosition.y == 0; i++) h.Run("wait 0");
+                Bubble.SetActive(false);
+                Bubble.SetActive(true);
+                float y = box.anchoredPosition.y;
+                h.Run("wait 0.3");
+                Assert.Equal(y, box.anchoredPosition.y);
                 Assert.Empty(Engine.errors);
             }
         }

@@ -162,6 +162,13 @@ namespace Game.Tests {
                 h.Run("click PanelBack", "wait 1");
                 Assert.False(p.gameObject.activeSelf);
                 Assert.Equal("FinaleScene", SceneManager.GetActiveScene().name);
+
+                // 3002's playable pieces all won while the last stage played is 3001's: opening it
+                // records 3002, and its complete piece shows its art.
+                Won("3002_2", "3002_3", "3002_4", "3002_5", "3002_6");
+                h.Run("click FinaleMap3002", "wait 1");
+                Assert.True(PlayerPrefs.HasKey("3002"));
+                Assert.Same(p.btnObjSet[0].clearImgSpr, p.btnObjSet[0].myImg.sprite);
                 Assert.Empty(Engine.errors);
             }
         }

@@ -151,8 +151,9 @@ namespace Game.Tests {
         public void TheBackKeyClosesTheTopmostFirst() {
             using (TestHost h = new TestHost()) {
                 Open(h, "1001", false);
-                // The option tutorial ends, then its cancel tutorial closes, then the game is left.
-                Assert.DoesNotContain("scene", h.Run("key escape", "wait 1.5"));
+                // The option tutorial ends (a tap on next while it closes changes nothing), then its
+                // cancel tutorial closes, then the game is left.
+                Assert.DoesNotContain("scene", h.Run("wait 3", "key escape", "click TutorialNextButton", "wait 1.5"));
                 Assert.NotNull(Object.FindObjectOfType<CancelTutorialObj>());
                 Assert.DoesNotContain("scene", h.Run("key escape", "wait 1"));
                 Assert.Null(Object.FindObjectOfType<CancelTutorialObj>());

@@ -46,6 +46,15 @@ namespace Game.Tests {
                 gm = Open(h, "1003", 2);
                 Assert.Equal(10, gm.width);
                 Assert.All(Enumerable.Range(0, 100), i => Assert.Equal(whole[10 + i % 10, 10 + i / 10].a, gm.colorSet[i % 10, i / 10].a));
+
+                // A board of 12 x 12, not a multiple of five, gets its clues and two markers a side.
+                DataBase.MapData acorn = TestHost.Db.mapData["1001"];
+                TestHost.Db.mapData["1009"] = new DataBase.MapData(false, acorn.name, acorn.content, 12, 12, 0, 0, 0, new List<int>());
+                gm = Open(h, "1009");
+                Assert.Equal(12, Regex.Matches(h.Run("show"), "RowClue\\(Clone\\)").Count);
+                Assert.Equal(2, gm.lineSetting.xTextLineObjSet.Length);
+                // The row markers sit 5 and 10 rows from the top, numbered so.
+                Assert.Equal(new[] { "num_0", "num_1" }, gm.lineSetting.yTextLineObjSet.Select(m => m.GetComponent<SpriteRenderer>().sprite.name));
                 Assert.Empty(Engine.errors);
             }
         }
@@ -136,6 +145,12 @@ namespace Game.Tests {
                 Assert.True(db.stageClr);
                 Assert.Equal(new[] { true, false, false }, db.isClearNormalStageSet);
                 Assert.Contains("1001,1|", File.ReadAllText(Path.Combine(h.dataDir, "cloud", "GameDB")));
+                // The cloud copy's played time grows by the time played between saves.
+                System.Func<double> played = () => System.TimeSpan.FromTicks(long.Parse(File.ReadAllText(Path.Combine(h.dataDir, "cloud", "GameDB.playtime")))).TotalSeconds;
+                h.Run("call GPGSMng SaveToCloud", "wait 0.1");
+                double first = played();
+                h.Run("wait 20", "call GPGSMng SaveToCloud", "wait 0.1");
+                Assert.InRange(played() - first, 19.9, 20.5);
 
                 Assert.Contains("scene Game", h.Run("click NextButton"));
                 h.Run("wait 1");

@@ -77,12 +77,18 @@ namespace Game.Tests {
                 h.Run("click SkipButton");
                 Assert.False(Shown("IntroScene1"));
                 Assert.True(Shown("IntroScene2"));
+                IntroScene2 second = Find<IntroScene2>();
                 h.Run("wait 3.5");
                 Assert.Equal("둘은 꽃밭에서 만났어요.", Intro.introText.text);
 
                 h.Run("click SkipButton", "click SkipButton");
                 Assert.False(Shown("IntroScene3"));
                 Assert.True(Shown("IntroScene4"));
+
+                // A cancelled scene started again shows its particles again.
+                second.AnimationStart();
+                Assert.True(second.myParticle_flower.gameObject.activeInHierarchy && second.myParticle_wing.gameObject.activeInHierarchy);
+                second.AnimationCancel();
                 Assert.False(Shown("Title"));
                 h.Run("click SkipButton");
                 Assert.True(Shown("Title"));

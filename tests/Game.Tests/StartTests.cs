@@ -68,6 +68,14 @@ namespace Game.Tests {
                 Assert.Equal("double popup ", closed);
                 db.BackButtonClickEvent();
                 Assert.Equal("double popup screen ", closed);
+
+                // A handler that registers itself again while it runs handles the next press too.
+                DataBase.BackButtonClickDelegate again = null;
+                again = () => { closed += "again "; db.popUpDelegate = again; };
+                db.popUpDelegate = again;
+                db.BackButtonClickEvent();
+                db.BackButtonClickEvent();
+                Assert.Equal("double popup screen again again ", closed);
             }
         }
     }
