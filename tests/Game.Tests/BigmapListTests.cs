@@ -1,4 +1,4 @@
-// The big-map list issue's jobs: a chapter's maps page by page, a piece opening the Game scene,
+// The big-map list's jobs: a chapter's maps page by page, a piece opening the Game scene,
 // the clear effects and the reveal on coming back, the illustration switch, and back.
 using System.Linq;
 using Host;

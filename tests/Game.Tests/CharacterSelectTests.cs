@@ -1,4 +1,4 @@
-// The character select issue's jobs: launch and cloud load, picks, tip panel, language, more
+// Character select's jobs: launch and cloud load, picks, tip panel, language, more
 // games, achievements and sign-in, back key, data reset and the banner.
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// The finale issue's jobs: its opening, the finale list, a map's pieces, the book and the ending.
+// The finale's jobs: its opening, the finale list, a map's pieces, the book and the ending.
 using System.IO;
 using System.Linq;
 using Host;

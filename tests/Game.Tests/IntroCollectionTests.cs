@@ -1,4 +1,4 @@
-// Issue 9's jobs: the intro story and the collection book.
+// The jobs of the intro story and the collection book.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

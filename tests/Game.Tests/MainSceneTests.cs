@@ -1,4 +1,4 @@
-// Issue 4: the main screen (look, clear counts, level bar, new illustrations, new puzzles, the
+// The main screen (look, clear counts, level bar, new illustrations, new puzzles, the
 // ways out, remove ads) and its paged illustration view.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 6: the normal stage list (slide in and out, stage states, clear count, reveals on return,
+// The normal stage list (slide in and out, stage states, clear count, reveals on return,
 // the rate popup) and the panel of a multi-piece stage's pieces.
 using System.Linq;
 using UnityEngine;

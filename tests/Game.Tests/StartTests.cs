@@ -1,4 +1,4 @@
-// The build issue's jobs: the start, the map data, the cloud-save string and the back key's layers.
+// The start, the map data, the cloud-save string and the back key's layers.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The tutorial issue's jobs: the first tutorial popup, the tutorial game's eight steps, leaving.
+// The tutorial's jobs: the first tutorial popup, the tutorial game's eight steps, leaving.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
