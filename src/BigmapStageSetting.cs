@@ -209,7 +209,7 @@ public class BigmapStageSetting : MonoBehaviour
 
             LineSetting();
             int clearNum = 0;
-            int nonClearNum = 0;
+            int emptyZoneNum = 0;
             int delayCount = 0;
 
             for (int i = 1; i <= btnObjSet.Count; ++i) {
@@ -221,7 +221,7 @@ public class BigmapStageSetting : MonoBehaviour
                     if (i == num) {
                         btnObjSet[i - 1].EmptySetting(i);
                         clearNum++;
-                        nonClearNum++;
+                        emptyZoneNum++;
                         isEmptyZone = true;
                         break;
                     }
@@ -265,11 +265,11 @@ public class BigmapStageSetting : MonoBehaviour
             if (clearNum == btnObjSet.Count) {
                 // Empty tiles are subtracted from both sides, so 3 cleared of 10 with 2 empty
                 // reads "3 / 8".
-                clearNumText.text = (clearNum - nonClearNum).ToString() + " / " + (btnObjSet.Count - nonClearNum).ToString();
+                clearNumText.text = (clearNum - emptyZoneNum).ToString() + " / " + (btnObjSet.Count - emptyZoneNum).ToString();
                 MapClearEvent();
             }
             else {
-                clearNumText.text = (clearNum - nonClearNum).ToString() + " / " + (btnObjSet.Count - nonClearNum).ToString();            
+                clearNumText.text = (clearNum - emptyZoneNum).ToString() + " / " + (btnObjSet.Count - emptyZoneNum).ToString();            
                 mapName.DOKill();
                 mapName.text = "?";                
                 mapContent.DOKill();
@@ -290,22 +290,22 @@ public class BigmapStageSetting : MonoBehaviour
         float bgObjSizeMax = myBtnBgObjRect.sizeDelta.x > myBtnBgObjRect.sizeDelta.y ? myBtnBgObjRect.sizeDelta.x : myBtnBgObjRect.sizeDelta.y;
         float size = bgObjSizeMax / maxData;
         // Line thickness scales to a 1280 wide reference, then 1920 high for horizontal lines.
-        float lineDivNumY = 1280.0f / Screen.width;
+        float lineThickness = 1280.0f / Screen.width;
         // 기준 러인 설정
         for (int i = 1; i < btnData_W; ++i) {
             GameObject obj = (GameObject)Instantiate(bigMapLineObj_H, myLineObjRect.transform);
             heightLineSet.Add(obj.GetComponent<RectTransform>());
             heightLineSet[i - 1].anchoredPosition = new Vector2(size * i, 0);
-            heightLineSet[i - 1].sizeDelta = new Vector2(lineDivNumY, myLineObjRect.sizeDelta.y);
+            heightLineSet[i - 1].sizeDelta = new Vector2(lineThickness, myLineObjRect.sizeDelta.y);
         }
 
-        lineDivNumY = 1920.0f / Screen.height;
+        lineThickness = 1920.0f / Screen.height;
 
         for (int i = 1; i < btnData_H; ++i) {
             GameObject obj = (GameObject)Instantiate(bigMapLineObj_W, myLineObjRect.transform);
             widthLineSet.Add(obj.GetComponent<RectTransform>());
             widthLineSet[i - 1].anchoredPosition = new Vector2(0, size * i);
-            widthLineSet[i - 1].sizeDelta = new Vector2(myLineObjRect.sizeDelta.x, lineDivNumY);
+            widthLineSet[i - 1].sizeDelta = new Vector2(myLineObjRect.sizeDelta.x, lineThickness);
         }
     }
 

@@ -21,7 +21,7 @@ public class BigmapToggleManager : MonoBehaviour
     [SerializeField]
     private Sprite lockForcusImg, unlockForcusImg;
 
-    float togglePosition = 35f;
+    float toggleSpacing = 35f;
     
     public void ToggleImageSetting(bool[] isUnlock)
     {
@@ -33,7 +33,7 @@ public class BigmapToggleManager : MonoBehaviour
 
         // The parent's width is the distance from the first indicator to the last; 4 pages at 35
         // spacing gives 105.
-        toggleParentRect.sizeDelta = new Vector2((pageNum -1) * togglePosition, 0);
+        toggleParentRect.sizeDelta = new Vector2((pageNum -1) * toggleSpacing, 0);
 
         myToggleImg = new Image[pageNum];
         // Each call adds new indicators without removing old ones, so this is meant to run once
@@ -42,7 +42,7 @@ public class BigmapToggleManager : MonoBehaviour
         {
             RectTransform toggleRect = Instantiate(toggleImgObj, toggleParentRect).GetComponent<RectTransform>();
             toggleRect.localScale = Vector3.one;
-            toggleRect.anchoredPosition = new Vector2(i * togglePosition, 0f);
+            toggleRect.anchoredPosition = new Vector2(i * toggleSpacing, 0f);
 
             myToggleImg[i] = toggleRect.gameObject.GetComponent<Image>();
             if(isUnlock[i])

@@ -10,8 +10,8 @@ public class FailFlowerAnimation : MonoBehaviour
     {
         myImg.color = new Color(1, 1, 1, 0f);
         // Random 1–4s delay so several petals start out of step.
-        float randomSeed = Random.Range(1f, 4f);
-        yield return new WaitForSeconds(randomSeed);
+        float startDelay = Random.Range(1f, 4f);
+        yield return new WaitForSeconds(startDelay);
         AnimationStart();
     }
 

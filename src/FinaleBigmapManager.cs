@@ -32,7 +32,7 @@ public class FinaleBigmapManager : MonoBehaviour {
     public GameObject illustChangeBtn;
 
     private string nameText;
-    private string nameContent;
+    private string contentText;
 
     [HideInInspector] public List<FinaleBigmapBtn> btnObjSet = new List<FinaleBigmapBtn>();           //편 수 만큼의 버튼 오브젝트
     private List<RectTransform> heightLineSet = new List<RectTransform>();          //높이 선 셋
@@ -165,7 +165,7 @@ public class FinaleBigmapManager : MonoBehaviour {
                 mapContent.text = string.Empty;
 
                 nameText = mapData.name[DataBase.GetInstance.CurrentLanguage];
-                nameContent = mapData.content[DataBase.GetInstance.CurrentLanguage];
+                contentText = mapData.content[DataBase.GetInstance.CurrentLanguage];
 
                 bigMapClearIllustImg.DOKill();
                 bigMapClearIllustImg.color = new Color(1, 1, 1, 0);
@@ -181,7 +181,7 @@ public class FinaleBigmapManager : MonoBehaviour {
 
                 tmpEftRect.anchoredPosition = Vector2.zero;
                 // The name and content are typed in only when the effect calls back
-                // MapNameSetting, so nameText and nameContent must already be set above.
+                // MapNameSetting, so nameText and contentText must already be set above.
                 tmpEftRect.gameObject.GetComponent<GetNewFinalemapEft>().getNewIllustEventOn = MapNameSetting;
 
             } else {
@@ -437,6 +437,6 @@ public class FinaleBigmapManager : MonoBehaviour {
         mapName.DOKill();
         mapName.DOText(nameText, 1.5f);
         mapContent.DOKill();
-        mapContent.DOText(nameContent, 5f).SetDelay(2);
+        mapContent.DOText(contentText, 5f).SetDelay(2);
     }
 }

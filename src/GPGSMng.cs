@@ -179,10 +179,10 @@ public class GPGSMng : Singleton<GPGSMng> {
             interstitialAd.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>(this.FailAd);
             interstitialAd.OnAdLoaded += new EventHandler<EventArgs>(this.AdLoadSuccess);
 
-            AdRequest request2 = new AdRequest.Builder()
+            AdRequest interstitialRequest = new AdRequest.Builder()
             .Build();
 
-            interstitialAd.LoadAd(request2);
+            interstitialAd.LoadAd(interstitialRequest);
         }
     }
     public void NativeAdOn()

@@ -109,7 +109,7 @@ public class GameSuccessAnimationManager : MonoBehaviour {
                     // Width, Height 로 정원을 구하고 -> 클리어한 정원 수(map data에 있음) 를 빼면 -> 진행사항
                     DataBase.MapData tmpData = DataBase.GetInstance.mapData[DataBase.GetInstance.curStage];
                     int total = 0;
-                    int elapse = 0;
+                    int clearCount = 0;
 
                     // Number of pieces in the map, e.g. 20x20 with size 10 gives 4 pieces,
                     // numbered 1 to 4.
@@ -139,12 +139,12 @@ public class GameSuccessAnimationManager : MonoBehaviour {
                         // piece 3 uses "A_3".
                         string tmpID = DataBase.GetInstance.curStage + "_" + i.ToString();
                         if( PlayerPrefs.HasKey(tmpID) )
-                            elapse++;
+                            clearCount++;
                     }
 
                     // Shown as "cleared / total"; with 4 pieces, one locked and one cleared, this
                     // gives "1 / 3".
-                    string resultStr = elapse.ToString() + " / " + total.ToString();
+                    string resultStr = clearCount.ToString() + " / " + total.ToString();
                     clueTextObj.DOText(resultStr, 0.5f, true);
                 }
             }
@@ -158,7 +158,7 @@ public class GameSuccessAnimationManager : MonoBehaviour {
                 // Width, Height 로 정원을 구하고 -> 클리어한 정원 수(map data에 있음) 를 빼면 -> 진행사항
                 DataBase.MapData tmpData = DataBase.GetInstance.mapData[DataBase.GetInstance.curStage];
                 int total = 0;
-                int elapse = 0;
+                int clearCount = 0;
 
                 int wholePeice = (tmpData.height * tmpData.width) / (tmpData.size * tmpData.size);
 
@@ -182,10 +182,10 @@ public class GameSuccessAnimationManager : MonoBehaviour {
 
                     string tmpID = DataBase.GetInstance.curStage + "_" + i.ToString();
                     if( PlayerPrefs.HasKey(tmpID) )
-                        elapse++;
+                        clearCount++;
                 }
 
-                string resultStr = elapse.ToString() + " / " + total.ToString();
+                string resultStr = clearCount.ToString() + " / " + total.ToString();
                 clueTextObj.DOText(resultStr, 0.5f, true);
             }
         }

@@ -104,20 +104,20 @@ public class NormalBigmapManager : MonoBehaviour
         // the flip.
         int srcHeight = Mathf.FloorToInt(Singleton<DataBase>.GetInstance.normalMapAtlas.height);
         
-        for (int height = 0; height < _height; height++)
+        for (int heightPos = 0; heightPos < _height; heightPos++)
         {
-            for (int width = 0; width < _width; width++)
+            for (int widthPos = 0; widthPos < _width; widthPos++)
             {
                 loadGo = Instantiate(bigMapBtnObj, myBtnBgObjPos);
                 loadGo.transform.localScale = Vector3.one;
                 btnObjSet.Add(loadGo.GetComponent<NormalBigMapBtn>());
-                btnObjSet[btnObjSet.Count - 1].BtnPositionSetting(width, height, this);
+                btnObjSet[btnObjSet.Count - 1].BtnPositionSetting(widthPos, heightPos, this);
                 // Each cell takes a size x size tile of the atlas. Example: size 100, yPos 0,
                 // atlas height 1024, row 0 gives y = 924.
                 Rect rec = new Rect(
                     new Vector2(
-                    mapData.xPos + (mapData.size * width)
-                    , srcHeight - mapData.yPos - (mapData.size * (height + 1))
+                    mapData.xPos + (mapData.size * widthPos)
+                    , srcHeight - mapData.yPos - (mapData.size * (heightPos + 1))
                     )
                     , new Vector2(
                     mapData.size
@@ -144,7 +144,7 @@ public class NormalBigmapManager : MonoBehaviour
 
         LineSetting();
         // 지역이 클리어 되어있지 않을 경우
-        int countFlag = 0;
+        int clearCount = 0;
         // Piece numbers are 1-based and run row-major, matching the "key_i" progress keys.
         for (int i = 1; i <= btnObjSet.Count; i++)
         {
@@ -152,7 +152,7 @@ public class NormalBigmapManager : MonoBehaviour
             if (PlayerPrefs.HasKey(clearKey))
             {
                 btnObjSet[i - 1].ClearSetting(i);
-                countFlag++;
+                clearCount++;
 
                 // Resets stageClr when it refers to a piece that is already recorded as solved.
                 if(Singleton<DataBase>.GetInstance.curStage == key
@@ -175,14 +175,14 @@ public class NormalBigmapManager : MonoBehaviour
 
         // When every piece is solved the region is cleared, with the reveal animation played once
         // here.
-        if (countFlag == btnObjSet.Count)
+        if (clearCount == btnObjSet.Count)
         {
             // 지역을 클리어(싹 다 클리어) 했을 경우
             MapClearEvent();
         }
         else
         {
-            mapName.text = countFlag.ToString() + " / " + btnObjSet.Count.ToString();
+            mapName.text = clearCount.ToString() + " / " + btnObjSet.Count.ToString();
         }
     }
 

@@ -327,13 +327,13 @@ public class NormalListManager : MonoBehaviour
     /// Keeps only the shown page and its two neighbours active. With 5 pages and page 2 shown,
     /// pages 1 to 3 are on and 0 and 4 are off.
     /// </summary>
-    public void StageOnOff(int nextStage)
+    public void StageOnOff(int pageNum)
     {
-        curScrollNum = nextStage;
+        curScrollNum = pageNum;
 
         for (int i = 0; i < curStageButtonSetting.Length; i++)
         {
-            if ( i <= (nextStage + 1) && i >= (nextStage - 1))
+            if ( i <= (pageNum + 1) && i >= (pageNum - 1))
             {
                 curStageButtonSetting[i].btnSetObject.SetActive(true);
             }
@@ -394,15 +394,15 @@ public class NormalListManager : MonoBehaviour
     {
         // Returns the reveal's total stagger time, or -1 when nothing plays. A second call on the
         // same set also returns -1.
-        float isClearEventStart = curStageButtonSetting[GetCurrentScrollNumber()].StartStageClearEvent();            //스테이지 클리어 이벤트 실행
+        float clearEventDelay = curStageButtonSetting[GetCurrentScrollNumber()].StartStageClearEvent();            //스테이지 클리어 이벤트 실행
         if(curStageButtonSetting[GetCurrentScrollNumber()].ClearNumberCheck())                                                    //StageBtn 으로 인한 클리어상황 체크
         {
             // Remembers the page, so the auto-advance is skipped if the player scrolls away during
             // the wait.
             int curScroll = curScrollNum;
-            if (isClearEventStart != -1)
+            if (clearEventDelay != -1)
             {
-                StartCoroutine(ChangeStageScrollViewRoutine(curScroll, isClearEventStart));
+                StartCoroutine(ChangeStageScrollViewRoutine(curScroll, clearEventDelay));
             }
         }
     }

@@ -98,9 +98,9 @@ public class StageBtn : MonoBehaviour
             }
             // Piece count is the map area divided by the area of one piece. A 512x256 map with
             // size 256 gives 2 pieces.
-            int heightCount = (mapData.height * mapData.width) / (mapData.size * mapData.size);
+            int pieceCount = (mapData.height * mapData.width) / (mapData.size * mapData.size);
             int clearCount = 0;
-            for (int i = 1; i <= heightCount; i++)
+            for (int i = 1; i <= pieceCount; i++)
             {
                 stringBuilder.Remove(0, stringBuilder.Length);
                 stringBuilder.Append(key + "_" + i.ToString()); ;
@@ -110,7 +110,7 @@ public class StageBtn : MonoBehaviour
                 }
             }
             stringBuilder.Remove(0, stringBuilder.Length);
-            imageName.text = clearCount.ToString() + " / " + heightCount.ToString();
+            imageName.text = clearCount.ToString() + " / " + pieceCount.ToString();
         }
 
         btnImg.sprite = nonClearSpr;

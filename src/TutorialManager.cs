@@ -1052,19 +1052,19 @@ public class TutorialManager : MonoBehaviour
 					// the cell holding the hit image is always reached.
 					for(int j = 0; j < tileImageSet.Length; j++)
 					{
-						int row = j / 5;
-						int col = j % 5;
+						int col = j / 5;
+						int row = j % 5;
 
-						if (raycastResults[0].gameObject.transform == tileImageArr[row, col].transform)
+						if (raycastResults[0].gameObject.transform == tileImageArr[col, row].transform)
 						{
 							// A filled tile is never refilled, so holding the button on it does
 							// not replay the sound or restart its tween.
-							if(!tileFillBool[row, col])
+							if(!tileFillBool[col, row])
 							{
 								PointerStop();
 
-								tileFillBool[row, col] = true;
-								tileImageArr[row, col].DOColor(tileColorArr[row, col], 0.3f);
+								tileFillBool[col, row] = true;
+								tileImageArr[col, row].DOColor(tileColorArr[col, row], 0.3f);
 										
 								SoundManager.GetInstance.playEFT(SoundManager.GetInstance.eft_Game_TileTouch1);
 							}	

@@ -26,7 +26,7 @@ public class TutorialObj : MonoBehaviour {
 	public Image moveText;
 
 	private Coroutine myRoutine;
-	private Coroutine tutorialManager;
+	private Coroutine changeTutorialRoutine;
 	private int tutorialNum = 0;
 
 	/// <summary>
@@ -38,7 +38,7 @@ public class TutorialObj : MonoBehaviour {
 		transform.DOScale(new Vector3(1, 1, 1), 1.0f).SetEase(Ease.OutBack);
 
 		myRoutine = StartCoroutine(ZoomTutorialStart());
-		tutorialManager = StartCoroutine(ChangeTutorial());
+		changeTutorialRoutine = StartCoroutine(ChangeTutorial());
 	}
 
 	/// <summary>
@@ -95,8 +95,8 @@ public class TutorialObj : MonoBehaviour {
 		}
 
 		if(gameObject.activeSelf) {
-			tutorialManager = null;
-			tutorialManager = StartCoroutine(ChangeTutorial());
+			changeTutorialRoutine = null;
+			changeTutorialRoutine = StartCoroutine(ChangeTutorial());
 		}
 	}
 
