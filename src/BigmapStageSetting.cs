@@ -77,7 +77,7 @@ public class BigmapStageSetting : MonoBehaviour
         // column is dropped before the float conversion.
         float btnData_W = mapData.width / mapData.size;
         float btnData_H = mapData.height / mapData.size;
-        float maxData = btnData_W > btnData_H ? (float)btnData_W : (float)btnData_H;
+        float maxData = btnData_W > btnData_H ? btnData_W : btnData_H;
 
         // The longer side gets bgPanelSize; e.g. 3x4 tiles gives 300x400 plus a 5-unit border.
         if (btnData_W < btnData_H) {
@@ -122,11 +122,11 @@ public class BigmapStageSetting : MonoBehaviour
         myBtnBgObjRect.sizeDelta = bgSize;
 
         // 스테이지 버튼의 자르기 시작 지점 설정
-        int atlasHeight = Mathf.FloorToInt(DataBase.GetInstance.bigMapAtlas.height);
+        int atlasHeight = DataBase.GetInstance.bigMapAtlas.height;
         
         for(int heightPos = 0; heightPos < _height; ++heightPos){
             for(int widthPos = 0; widthPos < _width; ++widthPos){
-                GameObject obj = (GameObject)Instantiate(bigMapBtnObj, myBtnBgObjRect);
+                GameObject obj = Instantiate(bigMapBtnObj, myBtnBgObjRect);
                 obj.transform.localScale = Vector3.one;
                 BigMapBtn button = obj.GetComponent<BigMapBtn>();
                 btnObjSet.Add(button);
@@ -166,15 +166,15 @@ public class BigmapStageSetting : MonoBehaviour
                     btnObjSet[i].ClearInvisableSetting(i + 1);
                 }
 
-                eftObj = (GameObject)Instantiate(getBigmapEft, this.transform);
+                eftObj = Instantiate(getBigmapEft, this.transform);
 
                 RectTransform rect = eftObj.GetComponent<RectTransform>();                
                 rect.sizeDelta = myRect.sizeDelta + new Vector2(20.0f, 20.0f);
                 rect.anchoredPosition = Vector2.zero;
                 // Assignment then += replaces any handler the prefab had and adds the text reveal
                 // after the list check.
-                eftObj.gameObject.GetComponent<GetNewBigmapEft>().getNewIllustEventOn = bigmapListManager.GetNewIllustCheck;
-                eftObj.gameObject.GetComponent<GetNewBigmapEft>().getNewIllustEventOn += MapNameSetting;
+                eftObj.GetComponent<GetNewBigmapEft>().getNewIllustEventOn = bigmapListManager.GetNewIllustCheck;
+                eftObj.GetComponent<GetNewBigmapEft>().getNewIllustEventOn += MapNameSetting;
             }
             else {
                 mapName.DOKill();
@@ -293,7 +293,7 @@ public class BigmapStageSetting : MonoBehaviour
         float lineThickness = 1280.0f / Screen.width;
         // 기준 러인 설정
         for (int i = 1; i < btnData_W; ++i) {
-            GameObject obj = (GameObject)Instantiate(bigMapLineObj_H, myLineObjRect.transform);
+            GameObject obj = Instantiate(bigMapLineObj_H, myLineObjRect.transform);
             heightLineSet.Add(obj.GetComponent<RectTransform>());
             heightLineSet[i - 1].anchoredPosition = new Vector2(size * i, 0);
             heightLineSet[i - 1].sizeDelta = new Vector2(lineThickness, myLineObjRect.sizeDelta.y);
@@ -302,7 +302,7 @@ public class BigmapStageSetting : MonoBehaviour
         lineThickness = 1920.0f / Screen.height;
 
         for (int i = 1; i < btnData_H; ++i) {
-            GameObject obj = (GameObject)Instantiate(bigMapLineObj_W, myLineObjRect.transform);
+            GameObject obj = Instantiate(bigMapLineObj_W, myLineObjRect.transform);
             widthLineSet.Add(obj.GetComponent<RectTransform>());
             widthLineSet[i - 1].anchoredPosition = new Vector2(0, size * i);
             widthLineSet[i - 1].sizeDelta = new Vector2(myLineObjRect.sizeDelta.x, lineThickness);

@@ -19,7 +19,7 @@ public class ChangeLanguagePanel : MonoBehaviour
 	{
 		gameObject.SetActive (true);
 		// Back key closes this panel while it is open.
-		Singleton<DataBase>.GetInstance.popUpDelegate = new DataBase.BackButtonClickDelegate (ExitPopup);
+		Singleton<DataBase>.GetInstance.popUpDelegate = ExitPopup;
 		popupRect.localScale = new Vector3 (0f, 0f, 1f);
 		bgImg.color = new Color (0, 0, 0, 0);
 		popupRect.DOScale (1f, 0.3f).SetEase (Ease.OutBack);

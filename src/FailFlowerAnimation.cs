@@ -25,8 +25,8 @@ public class FailFlowerAnimation : MonoBehaviour
         myRect.localScale = new Vector3(randomScale, randomScale, randomScale);
         myRect.DOAnchorPosY(Random.Range(-290f, -380f), animationTime).SetEase(Ease.Linear);
         // Relative, so the drift is added to the current X position.
-        myRect.DOAnchorPosX((int)Random.Range(-300, 300), animationTime).SetEase(Ease.Linear).SetRelative();
-        myRect.DORotate(new Vector3(0, 0, (int)Random.Range(-360, 360)), animationTime, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetRelative();
+        myRect.DOAnchorPosX(Random.Range(-300, 300), animationTime).SetEase(Ease.Linear).SetRelative();
+        myRect.DORotate(new Vector3(0, 0, Random.Range(-360, 360)), animationTime, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetRelative();
         // Fade in 1s, hold animationTime-2s, fade out 1s, ending as the motion ends. For example,
         // 5s gives 1+3+1. Then it restarts with new random values.
         myImg.DOFade(0.5f, 1f).SetEase(Ease.Linear).OnComplete(() =>

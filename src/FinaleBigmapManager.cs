@@ -124,7 +124,7 @@ public class FinaleBigmapManager : MonoBehaviour {
 
         myBtnBgObjRect.sizeDelta = targetVec;
 
-        int bigMapAtlasHeight = Mathf.FloorToInt(DataBase.GetInstance.bigMapAtlas.height);        //주의: 여러 맵들에 적용될 수 있으므로 Bigmap.PNG의 크기는 고정시키는 것이 좋다.
+        int bigMapAtlasHeight = DataBase.GetInstance.bigMapAtlas.height;        //주의: 여러 맵들에 적용될 수 있으므로 Bigmap.PNG의 크기는 고정시키는 것이 좋다.
 
         // Zones are created row by row, top to bottom and left to right. Zone number i + 1 is
         // therefore k + j * width + 1, which is the numbering used for the PlayerPrefs keys and

@@ -175,9 +175,9 @@ public class GPGSMng : Singleton<GPGSMng> {
             {
                 interstitialAd = new InterstitialAd("YOUR_IOS_INTERSTITIAL_AD_UNIT_ID");
             }
-            interstitialAd.OnAdClosed += new EventHandler<EventArgs>(this.EventAdClose);
-            interstitialAd.OnAdFailedToLoad += new EventHandler<AdFailedToLoadEventArgs>(this.FailAd);
-            interstitialAd.OnAdLoaded += new EventHandler<EventArgs>(this.AdLoadSuccess);
+            interstitialAd.OnAdClosed += EventAdClose;
+            interstitialAd.OnAdFailedToLoad += FailAd;
+            interstitialAd.OnAdLoaded += AdLoadSuccess;
 
             AdRequest interstitialRequest = new AdRequest.Builder()
             .Build();

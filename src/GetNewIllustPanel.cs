@@ -54,7 +54,7 @@ public class GetNewIllustPanel : MonoBehaviour {
 		newObjRect.anchoredPosition = giftBoxRect.anchoredPosition;
 		newObjRect.localScale = Vector2.zero;
 		Singleton<DataBase>.GetInstance.popUpDelegate = null;
-		Singleton<DataBase>.GetInstance.popUpDelegate = new DataBase.BackButtonClickDelegate (ClosePopup);
+		Singleton<DataBase>.GetInstance.popUpDelegate = ClosePopup;
 		StartCoroutine (GetNewItemAnimation ());
 	}
 

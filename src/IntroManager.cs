@@ -30,7 +30,7 @@ public class IntroManager : MonoBehaviour
 	{
 		// The back button (Escape, through Update) goes to GoPrevScene, so the intro can be left
 		// at any point.
-		Singleton<DataBase>.GetInstance.backButtonClickDelegate = new DataBase.BackButtonClickDelegate(GoPrevScene);
+		Singleton<DataBase>.GetInstance.backButtonClickDelegate = GoPrevScene;
 
 		titleRect.gameObject.SetActive(false);
 		// A white cover fades out over 1 s and then hides itself. The first scene starts 1 s after

@@ -42,7 +42,7 @@ public class MoreGamePopup : MonoBehaviour
 
         // Registers PopupOff as the back-button handler while the popup is open; it is cleared
         // only after the close fade ends.
-        Singleton<DataBase>.GetInstance.popUpDelegate = new DataBase.BackButtonClickDelegate(PopupOff);
+        Singleton<DataBase>.GetInstance.popUpDelegate = PopupOff;
 
         fadeInOutImg.color = Color.clear;
         fadeInOutImg.DOFade(0.7f, 0.5f);

@@ -52,7 +52,7 @@ public class NormalBigmapManager : MonoBehaviour
 
         // The back button closes this panel while it is open; CloseBigMapPanel clears this
         // binding.
-        Singleton<DataBase>.GetInstance.popUpDelegate = new DataBase.BackButtonClickDelegate(normalListManager.BigMapPanelOff);
+        Singleton<DataBase>.GetInstance.popUpDelegate = normalListManager.BigMapPanelOff;
         MapSetting();
     }
 
@@ -102,7 +102,7 @@ public class NormalBigmapManager : MonoBehaviour
         GameObject loadGo;
         // Rect coordinates start at the bottom of the atlas while yPos counts from the top, hence
         // the flip.
-        int srcHeight = Mathf.FloorToInt(Singleton<DataBase>.GetInstance.normalMapAtlas.height);
+        int srcHeight = Singleton<DataBase>.GetInstance.normalMapAtlas.height;
         
         for (int heightPos = 0; heightPos < _height; heightPos++)
         {

@@ -107,7 +107,7 @@ public class NormalListManager : MonoBehaviour
         // Sets the drag threshold to about 0.5 cm in pixels (dpi / 2.54 = pixels per cm). At 320
         // dpi this gives (int)(0.5*320/2.54) = 62 px, so small finger jitter still counts as a
         // tap.
-        EventSystem.current.pixelDragThreshold = (int)(0.5f * (float)Screen.dpi / 2.54f);
+        EventSystem.current.pixelDragThreshold = (int)(0.5f * Screen.dpi / 2.54f);
 
         // The tutorial finger shows only on the first visit, and only when that visit is on Easy.
         // The flag is written whatever the level.

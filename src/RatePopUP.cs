@@ -28,7 +28,7 @@ public class RatePopUP : MonoBehaviour {
 	{
 		// Registers the back key to act like the "next time" button; cleared again on close so a
 		// later press cannot reach a hidden popup.
-		Singleton<DataBase>.GetInstance.doublePopUpDelegate = new DataBase.BackButtonClickDelegate(NextTimeBtn);
+		Singleton<DataBase>.GetInstance.doublePopUpDelegate = NextTimeBtn;
 		bgImg.color = new Color (0, 0, 0, 0);
 		myImg.color = new Color (1f, 1f, 1f, 0);
 		myText.color = new Color (myText.color.r, myText.color.g, myText.color.b, 0);

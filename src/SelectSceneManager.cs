@@ -810,12 +810,12 @@ public class SelectSceneManager : MonoBehaviour
 
     IEnumerator FinishAni()
     {
-        finishRect.GetComponent<RectTransform>().DOKill();
-            finishRect.GetComponent<RectTransform>().DOAnchorPosY(-260, 0.5f);
+        finishRect.DOKill();
+            finishRect.DOAnchorPosY(-260, 0.5f);
 
         yield return new WaitForSeconds(2.5f);
 
-            finishRect.GetComponent<RectTransform>().DOAnchorPosY(100, 0.5f);
+            finishRect.DOAnchorPosY(100, 0.5f);
         exitReady = false;
     }
     #endregion

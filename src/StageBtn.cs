@@ -64,7 +64,7 @@ public class StageBtn : MonoBehaviour
         }
         btnImg.sprite = clearSpr;
         clrImg.enabled = true;
-        int heightTotal = Mathf.FloorToInt(DataBase.GetInstance.normalMapAtlas.height);
+        int heightTotal = DataBase.GetInstance.normalMapAtlas.height;
         // The atlas rect has its origin at the bottom, so the y value is flipped: height - yPos -
         // mapHeight. With an atlas of 2048, yPos 100 and height 300, y is 1648.
         Rect normalMapRect = new Rect(new Vector2(mapData.xPos, heightTotal - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
