@@ -169,31 +169,31 @@ public class DataBase : Singleton<DataBase> {
     /// </summary>
     void FirstLanguageSetting() {
         if (Application.systemLanguage == SystemLanguage.French) {
-            PlayerPrefs.SetInt("Language", 0);
+            PlayerPrefs.SetInt("Language", (int)LANGUAGE.French);
             currentLanguage = LANGUAGE.French;
         }
         else if (Application.systemLanguage == SystemLanguage.Spanish) {
-            PlayerPrefs.SetInt("Language", 1);
+            PlayerPrefs.SetInt("Language", (int)LANGUAGE.Spanish);
             currentLanguage = LANGUAGE.Spanish;
         }
         else if (Application.systemLanguage == SystemLanguage.German) {
-            PlayerPrefs.SetInt("Language", 2);
+            PlayerPrefs.SetInt("Language", (int)LANGUAGE.German);
             currentLanguage = LANGUAGE.German;
         }
         else if (Application.systemLanguage == SystemLanguage.Russian) {
-            PlayerPrefs.SetInt("Language", 3);
+            PlayerPrefs.SetInt("Language", (int)LANGUAGE.Russian);
             currentLanguage = LANGUAGE.Russian;
         }
         else if (Application.systemLanguage == SystemLanguage.Korean) {
-            PlayerPrefs.SetInt("Language", 4);
+            PlayerPrefs.SetInt("Language", (int)LANGUAGE.Korean);
             currentLanguage = LANGUAGE.Korean;
         }
         else if (Application.systemLanguage == SystemLanguage.Japanese) {
-            PlayerPrefs.SetInt("Language", 5);
+            PlayerPrefs.SetInt("Language", (int)LANGUAGE.Japanese);
             currentLanguage = LANGUAGE.Japanese;
         }
         else {
-            PlayerPrefs.SetInt("Language", 6);
+            PlayerPrefs.SetInt("Language", (int)LANGUAGE.English);
             currentLanguage = LANGUAGE.English;
         }
     }

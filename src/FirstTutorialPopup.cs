@@ -45,27 +45,27 @@ public class FirstTutorialPopup : MonoBehaviour
     private void Awake()
     {
         //언어 설정
-        if (Singleton<DataBase>.GetInstance.CurrentLanguage == 0)
+        if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.French)
         {
             text_set = text_set_fr;
         }
-        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 1)
+        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Spanish)
         {
             text_set = text_set_es;
         }
-        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 2)
+        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.German)
         {
             text_set = text_set_de;
         }
-        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 3)
+        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Russian)
         {
             text_set = text_set_ru;
         }
-        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 4)
+        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Korean)
         {
             text_set = text_set_kr;
         }
-        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 5)
+        else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Japanese)
         {
             text_set = text_set_ja;
         }

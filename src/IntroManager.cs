@@ -53,21 +53,22 @@ public class IntroManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Maps CurrentLanguage to a pack index: 4→0, 5→1, 2→2, 0→3, 1→4, 3→5, any other value→6.
+	/// Maps CurrentLanguage to a pack index: Korean→0, Japanese→1, German→2, French→3, Spanish→4,
+	/// Russian→5, any other value→6.
 	/// introLanguagePack therefore needs seven entries.
 	/// </summary>
 	void LanguageSetting() {
-		if (Singleton<DataBase>.GetInstance.CurrentLanguage == 4)
+		if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Korean)
 			currentLanguage = introLanguagePack[0];
-		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 5)
+		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Japanese)
 			currentLanguage = introLanguagePack[1];
-		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 2)
+		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.German)
 			currentLanguage = introLanguagePack[2];
-		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 0)
+		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.French)
 			currentLanguage = introLanguagePack[3];
-		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 1)
+		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Spanish)
 			currentLanguage = introLanguagePack[4];
-		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == 3)
+		else if (Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Russian)
 			currentLanguage = introLanguagePack[5];
 		else
 			currentLanguage = introLanguagePack[6];

@@ -242,7 +242,7 @@ public class LineSetting : MonoBehaviour {
 	IEnumerator AutoFillCrossY(int yPos) {
 		yield return new WaitForEndOfFrame ();
 		for (int x = 0; x < width; x++) {
-			if(gameManager.myNote [x, yPos] == 0 && !answer[x, yPos]) {
+			if(gameManager.myNote [x, yPos] == GameManager.TILEINFO.NON && !answer[x, yPos]) {
 				gameManager.CheckImageDraw (x, yPos);
 			}
 		}
@@ -378,7 +378,7 @@ public class LineSetting : MonoBehaviour {
 	IEnumerator AutoFillCrossX(int xPos) {
 		yield return new WaitForEndOfFrame ();
 		for (int y = 0; y < height; y++) {
-			if (gameManager.myNote [xPos, y] == 0 && !answer [xPos, y]) {
+			if (gameManager.myNote [xPos, y] == GameManager.TILEINFO.NON && !answer [xPos, y]) {
 				gameManager.CheckImageDraw (xPos, y);
 			}
 		}

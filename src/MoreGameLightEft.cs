@@ -20,8 +20,9 @@ public class MoreGameLightEft : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Plays automatically only while the popup has never been opened and scene 0 is active.
-        if(PlayerPrefs.GetInt("MoreGamePopupOn") == 0 && Singleton<DataBase>.GetInstance.curScene == 0)
+        // Plays automatically only while the popup has never been opened and character select is
+        // the current scene.
+        if(PlayerPrefs.GetInt("MoreGamePopupOn") == 0 && Singleton<DataBase>.GetInstance.curScene == DataBase.SCENE.CharacterSelect)
         {
             AnimationStart();
         }

@@ -57,9 +57,9 @@ public class MoreGamePopup : MonoBehaviour
 
     void ButtonSetting()
     {
-        // Language 4 shows a third button, with three buttons 140 apart; other languages centre
+        // Korean shows a third button, with three buttons 140 apart; other languages centre
         // two buttons ±90 apart.
-        if(Singleton<DataBase>.GetInstance.CurrentLanguage == 4)
+        if(Singleton<DataBase>.GetInstance.CurrentLanguage == (int)DataBase.LANGUAGE.Korean)
         {
             crosswordBtnRect.gameObject.SetActive(true);
 

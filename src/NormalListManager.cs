@@ -121,8 +121,7 @@ public class NormalListManager : MonoBehaviour
             }
         }
 
-        int clearCoount = PlayerPrefs.GetInt("ClearCount");
-        if (clearCoount >= 13)
+        if (PlayerPrefs.GetInt("ClearCount") >= DataBase.firstRatePopupOnNum)
         {
             if (PlayerPrefs.GetInt("RatePopupOn") == 0)
             {

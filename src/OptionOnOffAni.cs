@@ -52,7 +52,7 @@ public class OptionOnOffAni : MonoBehaviour {
 
 
         //1.1 add - 패드 UI 처리 - Screen에 따른 리사이징 (BGM 등...ㅠ)
-        if( padUIPositionChangeController != null && PlayerPrefs.GetInt("ControlMode") == 1 )
+        if( padUIPositionChangeController != null && PlayerPrefs.GetInt("ControlMode") == (int)GameManager.CONTROLLERTYPE.PAD )
 		{
 			//inGame - Scene Change Effect 처리
 			if( SceneManager.GetActiveScene().name == "Game" )
@@ -80,7 +80,7 @@ public class OptionOnOffAni : MonoBehaviour {
     public void OptionOff()
     {
 		//1.1 add - 패드 UI 처리 - Screen에 따른 리사이징 (BGM 등...ㅠ)
-		if( padUIPositionChangeController != null && PlayerPrefs.GetInt("ControlMode") == 1)
+		if( padUIPositionChangeController != null && PlayerPrefs.GetInt("ControlMode") == (int)GameManager.CONTROLLERTYPE.PAD)
 		{
 			//inGame - Scene Change Effect 처리
 			if( SceneManager.GetActiveScene().name == "Game" )
