@@ -193,8 +193,7 @@ public class BigmapStageSetting : MonoBehaviour
             // Counts tiles listed in completeDivision; such tiles are never playable.
             for (int i = 1; i <= btnObjSet.Count; ++i) {
                 for (int j = 0; j < mapData.completeDivision.Count; ++j) {
-                    int num = mapData.completeDivision[j];
-                    if (i == num) {
+                    if (i == mapData.completeDivision[j]) {
                         clearNum++;
                         break;
                     }
@@ -217,8 +216,7 @@ public class BigmapStageSetting : MonoBehaviour
                 // completeDivision holds 1-based tile numbers that start empty and count toward
                 // completion.
                 for (int j = 0; j < mapData.completeDivision.Count; ++j) {
-                    int num = mapData.completeDivision[j];
-                    if (i == num) {
+                    if (i == mapData.completeDivision[j]) {
                         btnObjSet[i - 1].EmptySetting(i);
                         clearNum++;
                         emptyZoneNum++;

@@ -51,8 +51,7 @@ public class DrawColorTutorial : MonoBehaviour, IOptionTutorial
 
         // The disc starts fully transparent so the 0.5s fade-in is visible each time the page
         // opens.
-        Color discColor = new Color(1, 1, 1, 0);
-        discImg.color = discColor;
+        discImg.color = new Color(1, 1, 1, 0);
     }
 
     void AnimationAllKill()

@@ -206,8 +206,7 @@ public class FinaleBigmapManager : MonoBehaviour {
             // completeDivision. A duplicate entry is counted once because of the break.
             for (int i = 1; i <= btnObjSet.Count; i++) {
                 for (int j = 0; j < mapData.completeDivision.Count; j++) {
-                    int tmpDivision = mapData.completeDivision[j];
-                    if (i == tmpDivision) {
+                    if (i == mapData.completeDivision[j]) {
                         overlapCount += 1;
                         break;
                     }
@@ -226,8 +225,7 @@ public class FinaleBigmapManager : MonoBehaviour {
                 bool isEmptyDivision = false;
 
                 for (int j = 0; j < mapData.completeDivision.Count; j++) {
-                    int tmpDivision = mapData.completeDivision[j];
-                    if (i == tmpDivision) {
+                    if (i == mapData.completeDivision[j]) {
                         // A zone in completeDivision counts toward clearCount so the map can still
                         // be completed, but overlapCount removes it again from the displayed
                         // numbers.
