@@ -171,7 +171,7 @@ public class BigMapBtn : MonoBehaviour
         saveImg.enabled = false;
 
         // 빈 이미지 스테이지 설정
-        myImg.color = Color.white;;
+        myImg.color = Color.white;
         myImg.sprite = emptyImgSpr;  
         
         // 버튼 동작 설정

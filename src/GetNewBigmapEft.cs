@@ -48,9 +48,9 @@ public class GetNewBigmapEft : MonoBehaviour
             });
         });
 
-        // The scale chain runs 0.5 + 0.8 + 0.3 + 0.95 = 2.55 s and outlasts the fade chain's 3.0
-        // s? No: the fade chain runs 0.5 + 0.5 + 0.7 + 0.8 = 2.5 s, so the picture is already
-        // transparent when this object is destroyed.
+        // The scale chain runs 0.5 + 0.8 + 0.3 + 0.95 = 2.55 s, longer than the fade chain's
+        // 0.5 + 0.5 + 0.7 + 0.8 = 2.5 s, so the picture is already transparent when this object
+        // is destroyed.
         myRect.DOScale(1.1f, 0.8f).SetEase(Ease.InOutQuad).SetDelay(0.5f).OnComplete(() =>
         {
             myRect.DOScale(1f, 0.95f).SetEase(Ease.InOutQuad).SetDelay(0.3f).OnComplete(() => 

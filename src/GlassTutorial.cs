@@ -120,7 +120,7 @@ public class GlassTutorial : MonoBehaviour, IOptionTutorial
 
         fillDiscImg.color = Color.white;
         moveDiscImg.sprite = moveAnimationSprSet[0];
-        fillDiscImg.sprite = fillAnimationSprSet[0]; ;
+        fillDiscImg.sprite = fillAnimationSprSet[0];
     }
 
     void AnimationAllKill()

@@ -103,7 +103,7 @@ public class StageBtn : MonoBehaviour
             for (int i = 1; i <= pieceCount; i++)
             {
                 stringBuilder.Remove(0, stringBuilder.Length);
-                stringBuilder.Append(key + "_" + i.ToString()); ;
+                stringBuilder.Append(key + "_" + i.ToString());
                 if (PlayerPrefs.HasKey(stringBuilder.ToString()))
                 {
                     clearCount++;
